@@ -1,0 +1,18 @@
+using Newtonsoft.Json;
+using System.Windows;
+using System.Windows.Controls;
+
+
+namespace SelsaVel.Views.MediumResolution.Home.Inventory
+{
+    /// <summary>
+    /// Interaction logic for InventoryMedicineDetail.xaml
+    /// </summary>
+    public partial class InventoryMedicineDetail : Page
+    {
+        public InventoryMedicineDetail()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Newtonsoft.Json;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SelsaVel.Views.MediumResolution.Home.PO
+{
+    public partial class POList : Page
+    {
+        public POList()
+        {
+            InitializeComponent();
+        }
+        private void Filter_Click(object sender, RoutedEventArgs e)
+        {
+            popupFilter.IsOpen = true;
+        }
+
+        private void ClosePopup_click(object sender, RoutedEventArgs e)
+        {
+            popupFilter.IsOpen = false;
+        }
+
+    }
+}

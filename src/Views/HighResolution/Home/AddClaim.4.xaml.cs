@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using SelsaVel.Models.Home;
+using Newtonsoft.Json;
+using ToastNotifications.Messages;
+using MaterialDesignThemes.Wpf;
+
+namespace SelsaVel.Views.HighResolution.Home
+{
+    public partial class AddClaim : Page
+    {
+        private void ShowSearchOptionsForEdit(String is_insurance_card, String is_smart_card, String isSmartUsed, String smartCardNumber, String memberNumber, String employerName)
+        {
+            try
+            {
+                grdRow.Visibility = Visibility.Visible;
+                gridProfile.RowDefinitions[3].MaxHeight = 300;
+                gridProfile.RowDefinitions[3].MinHeight = 95;
+
+                String insuranceCompany = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].name;
+
+                if (is_smart_card == "1")
+                {
+                    RadioButtonSmartCardNumber.Visibility = Visibility.Visible;
+                    RadioButtonSmartCardNumber.IsChecked = true;
+                    stackPanelSmartCard.Visibility = Visibility.Visible;
+                    stackPanelSmartCardbtn.Visibility = Visibility.Visible;
+                    SmartCardText.Text = "Search with Smart card";
+                    lblSmartCard.Content = "Smart Card Number";
+                }
+                else
+                {
+                    RadioButtonSmartCardNumber.Visibility = Visibility.Hidden;
+                    stackPanelSmartCard.Visibility = Visibility.Hidden;
+                    stackPanelSmartCardbtn.Visibility = Visibility.Hidden;
+                }
+                if (is_insurance_card == "1")
+                {
+                    if (insuranceCompany.ToLower().Contains("liaison"))
+                    {
+                        RadioButtonSmartCardNumber.Visibility = Visibility.Visible;
+                        RadioButtonSmartCardNumber.IsChecked = true;
+                        stackPanelSmartCard.Visibility = Visibility.Visible;
+                        stackPanelSmartCardbtn.Visibility = Visibility.Visible;
+
+                        RadioButtonMemberNumber.Visibility = Visibility.Hidden;
+                        stackPanelMemberNo.Visibility = Visibility.Hidden;
+                        stackPanelMemberNobtn.Visibility = Visibility.Hidden;
+
+                        SmartCardText.Text = "Search with LCT Card";
+                        lblSmartCard.Content = "LCT Card Number";
+
+
+                    }
+                    else
+                    {
+                        RadioButtonMemberNumber.Visibility = Visibility.Visible;
+                        RadioButtonMemberNumber.IsChecked = true;
+                        stackPanelMemberNo.Visibility = Visibility.Visible;
+                        stackPanelMemberNobtn.Visibility = Visibility.Visible;
+                        MemberNoText.Text = "Search with Member No.";
+                    }
+                }
+                else
+                {
+                    RadioButtonMemberNumber.Visibility = Visibility.Hidden;
+                    stackPanelMemberNo.Visibility = Visibility.Hidden;
+                    stackPanelMemberNobtn.Visibility = Visibility.Hidden;
+                }
+
+                if (is_insurance_card != "1" && is_smart_card != "1")
+                {
+                    grdRow.Visibility = Visibility.Hidden;
+                    gridProfile.RowDefinitions[3].Height = new GridLength(0);
+                    gridProfile.RowDefinitions[3].MaxHeight = 0;
+                    gridProfile.RowDefinitions[3].MinHeight = 0;
+                }
+
+
+                if (isSmartUsed == "1")
+                {
+                    check = false;
+                    RadioButtonSmartCardNumber.IsChecked = true;
+                    txtSmartCardNumber.Text = smartCardNumber;
+                    txtEmployerName.Text = employerName;
+                }
+                else
+                {
+                    check = false;
+                    RadioButtonMemberNumber.IsChecked = true;
+                    txtMembershipId.Text = memberNumber;
+                    txtEmployerName.Text = employerName;
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+
+        }
+
+        private void imgMemberNo_Click(object sender, RoutedEventArgs e)
+        {
+            RadioButtonMemberNumber.IsChecked = true;
+            RadioButtonSmartCardNumber.IsChecked = false;
+        }
+
+        private void imgSmartCard_Click(object sender, RoutedEventArgs e)
+        {
+            RadioButtonSmartCardNumber.IsChecked = true;
+            RadioButtonMemberNumber.IsChecked = false;
+        }
+
+        private void Grid_Scroll(object sender, ScrollEventArgs e)
+        {
+
+        }
+    }
+}

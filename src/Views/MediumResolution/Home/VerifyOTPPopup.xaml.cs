@@ -1,0 +1,101 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+using ToastNotifications;
+using ToastNotifications.Messages;
+using ToastNotifications.Lifetime;
+using ToastNotifications.Position;
+using SelsaVel.Common.Dialog;
+using SelsaVel.Models.Accounts.Membership;
+using Newtonsoft.Json;
+using SelsaVel.Sevices;
+using SelsaVel.Base;
+using System.IO;
+using SelsaVel.Configuration;
+using SelsaVel.Models.Contractors.Projects;
+using SelsaVel.Models.Accounts.SignInModel;
+using SelsaVel.Models.Utils.FileUpload;
+
+using SelsaVel.Common.Utilities.AppUtils;
+using SelsaVel.Views.Forms.Claims;
+using SelsaVel.Common.Utilities;
+using SelsaVel.Views.HighResolution.Claims;
+using SelsaVel.Models.Accounts.Otp;
+
+namespace SelsaVel.Views.MediumResolution.Home
+{
+    /// <summary>
+    /// Interaction logic for VerifyOTPPopup.xaml
+    /// </summary>
+    public partial class VerifyOTPPopup : Window
+    {
+        private string projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        reqSendOtp prePageData;
+        ClaimService _service = new ClaimService();
+        TimeSpan time;
+        public VerifyOTPPopup()
+        {
+            InitializeComponent();
+        }
+        public VerifyOTPPopup(reqSendOtp val) : this()
+        {
+            prePageData = val;
+        }
+       
+
+        public void BindImg()
+        {
+           
+        }
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            if (time != new TimeSpan(0, 0, 0))
+            {
+                TimeSpan ts = new TimeSpan(0, 0, 1);
+                time = time.Subtract(ts);
+                String s = time.ToString(@"mm\:ss");
+               
+            }
+            else
+            {
+
+            }
+        }
+        private async void btnConfirmHandler(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                reqUpdatePhoneAndVerify req = new reqUpdatePhoneAndVerify();
+                req.app_version = "0.150.5069";
+                req.os_type = prePageData.os_type;
+                req.phone_code = prePageData.phone_code;
+                req.phone_number = prePageData.phone_number;
+                req.phone_id = prePageData.phone_id;
+                req.user_role = prePageData.user_role;
+                respVerifyOtp res = await _service.UpdatePhoneNumberAndVerifyOtp(req);
+            }
+            catch (Exception)
+            { 
+            }
+        }
+
+        private async void btnResendCodeHandler(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                reqSendOtp req = new reqSendOtp();
+                req.phone_number = prePageData.phone_number;
+                req.phone_code = prePageData.phone_code;
+                req.user_role = prePageData.user_role;
+                req.phone_id = prePageData.phone_id;
+                req.os_type = prePageData.os_type;
+
+
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
