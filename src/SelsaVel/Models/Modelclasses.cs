@@ -1,7 +1,7 @@
 using SelsaVel.Models.Database;
-using SelsaVel.Models.Database.Database;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 
 namespace SelsaVel.Models.Home
@@ -370,12 +370,40 @@ namespace SelsaVel.Models.Home
         {
 
 
+        /// <summary>
+        /// The session has ended (an auth error or a logout): back to the login window, the home window closes.
+        /// </summary>
         public void openMainWindow()
         {
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                List<Window> windows = Application.Current.Windows.OfType<Window>().ToList();
+                if (!windows.Any(window => window.Tag?.ToString() == "main_window"))
+                {
+                    Application.Current.MainWindow = new MainWindow();
+                    Application.Current.MainWindow.Show();
+                }
+                foreach (Window window in windows.Where(window => window.Tag?.ToString() == "home_window"))
+                {
+                    window.Close();
+                }
+            });
         }
 
+        /// <summary>
+        /// Logged in: the login window closes and the home window becomes the main one.
+        /// </summary>
         public void closeMainWindow()
         {
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                List<Window> windows = Application.Current.Windows.OfType<Window>().ToList();
+                Application.Current.MainWindow = windows.FirstOrDefault(window => window.Tag?.ToString() == "home_window") ?? Application.Current.MainWindow;
+                foreach (Window window in windows.Where(window => window.Tag?.ToString() == "main_window"))
+                {
+                    window.Close();
+                }
+            });
         }
 
     }

@@ -11,7 +11,6 @@ using System.Drawing;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using SelsaVel.Auxiliary.ApiName;
-using SelsaVel.Models.Auxiliary;
 using Newtonsoft.Json;
 using SelsaVel.Models.Accounts;
 using SelsaVel.Models.Home;

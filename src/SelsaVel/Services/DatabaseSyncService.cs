@@ -10,7 +10,6 @@ using SelsaVel.Auxiliary;
 using SelsaVel.Models.Home;
 
 using SelsaVel.Models.Database;
-using SelsaVel.Models.Organization;
 
 namespace SelsaVel.Sevices
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using SelsaVel.Auxiliary;
-using SelsaVel.Models.Auxiliary;
 using SelsaVel.Models.Home;
 using SelsaVel.Models.Home.DrugsFormulary;
 using SelsaVel.SqlLiteDB;

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SelsaVel.Sevices;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.ClaimsController;
 using SelsaVel.Auxiliary;
 
 namespace SelsaVel.Views.HighResolution.Home

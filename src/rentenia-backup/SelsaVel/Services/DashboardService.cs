@@ -1,7 +1,6 @@
 using SelsaVel.Auxiliary;
 using SelsaVel.Auxiliary.ApiName;
 using SelsaVel.Models;
-using SelsaVel.Models.Auxiliary;
 using SelsaVel.Models.Database;
 using SelsaVel.Models.Home;
 using SelsaVel.Sevices;

@@ -13,6 +13,12 @@ namespace SelsaVel.Models.Accounts
     {
         public List<Cities> body { get; set; }
      }
+
+    public class Cities
+    {
+        public int id { get; set; }
+        public string name { get; set; }
+    }
     #endregion
 
     #region Set Cities 
@@ -57,7 +63,7 @@ namespace SelsaVel.Models.Accounts
     }
     #endregion
 
-    public class Otp
+    namespace Otp
     {
         #region Send Otp
         public class reqSendOtp

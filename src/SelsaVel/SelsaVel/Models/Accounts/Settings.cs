@@ -17,6 +17,13 @@ namespace SelsaVel.Models.Accounts
         public string flag { get; set; }
     }
 
+    public class currency
+    {
+        public int id { get; set; }
+        public string name { get; set; }
+        public string symbol { get; set; }
+    }
+
     public class respSettings
     {
         public List<countries> list_of_countries { get; set; }

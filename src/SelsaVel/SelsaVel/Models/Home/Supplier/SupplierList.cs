@@ -9,6 +9,14 @@ namespace SelsaVel.Models.Home.Supplier
         public List<SupplierListBody> body { get; set; }
         public string count { get; set; }
     }
+    public class SupplierListBody
+    {
+        public int id { get; set; }
+        public string supplier_name { get; set; }
+        public string supplier_phone { get; set; }
+        public string supplier_email { get; set; }
+        public string supplier_address { get; set; }
+    }
     public class reqSupplierList
     {
         public int limit { get; set; }

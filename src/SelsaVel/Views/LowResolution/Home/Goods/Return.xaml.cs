@@ -1,4 +1,3 @@
-using SelsaVel.Controllers;
 using SelsaVel.Models;
 using System.Windows;
 using System.Windows.Controls;

@@ -194,7 +194,7 @@ namespace SelsaVel.Views.MediumResolution.Account
                         this.NavigationService.Navigate(new Registration(res.access_token, req, country_code, country_id));
                     else if (res.user_status == 1)
                     {
-                        HomeWindow homeWindow = new HomeWindow(res, req, respUser, country_code);
+                        HomeWindow homeWindow = App.Resolution == "HighResolution" ? new Views.HighResolution.Home.HomeWindow(res, req, respUser, country_code) : new HomeWindow(res, req, respUser, country_code);
                         homeWindow.Name = "homeWindow";
                         homeWindow.Tag = "home_window";
                         homeWindow.Show();
@@ -262,7 +262,7 @@ namespace SelsaVel.Views.MediumResolution.Account
                     this.NavigationService.Navigate(new Registration(res.access_token, req, country_code, country_id));
                 else if (res.user_status == 1)
                 {
-                    HomeWindow homeWindow = new HomeWindow(res, req, respUser, country_code);
+                    HomeWindow homeWindow = App.Resolution == "HighResolution" ? new Views.HighResolution.Home.HomeWindow(res, req, respUser, country_code) : new HomeWindow(res, req, respUser, country_code);
                     homeWindow.Name = "homeWindow";
                     homeWindow.Tag = "home_window";
                     homeWindow.Show();
