@@ -291,6 +291,8 @@ namespace ApiServer
             // A doctor claim needs no patient OTP; any other claim must be (re)verified after its medicines change.
             claim.otp_verified = claim.type_id == "2";
             claim.form_step = claim.type_id == "2" ? "3" : "2";
+            // This step sends the patient the OTP (reqAddClaimSendOtp); the client only asks again to resend it.
+            if (claim.type_id != "2") store.NewOtp(claim.phone_code + claim.phone_number);
             return new JObject
             {
                 ["drafted_claim_id"] = claim.id.ToString(), ["type_id"] = claim.type_id,

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Windows;
 using Newtonsoft.Json;
 using SelsaVel.Models.Database;
 
@@ -70,8 +69,11 @@ namespace SelsaVel.Models.Home
         public string hospital_name { get; set; }
         public string doctor_name { get; set; }
 
+        /// <summary>
+        /// The list's Visibility of the delete button, held as object so that the model loads where WPF is absent.
+        /// </summary>
         [JsonIgnore]
-        public Visibility IsDeleteButtonVisible { get; set; }
+        public object IsDeleteButtonVisible { get; set; }
     }
 
     public class InsuranceComanyList

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -10,6 +12,7 @@ using SelsaVel.Auxiliary;
 using SelsaVel.Models.Home;
 
 using SelsaVel.Models.Database;
+using SelsaVel.SqlLiteDB;
 
 namespace SelsaVel.Sevices
 {
@@ -87,6 +90,55 @@ namespace SelsaVel.Sevices
             return ress;
         }
 
+        /// <summary>
+        /// Brings the local medicine list of this pharmacy up to date: the full list the first time,
+        /// then only what changed since this device's last sync.
+        /// </summary>
+        public async Task<resMedicineList> SyncDrugsList(string token, int userId)
+        {
+            int wantFullList;
+            using (var db = new SQLiteDBContext())
+            {
+                wantFullList = db.Drugs.Any(drg => drg.user_id == userId) ? 0 : 1;
+            }
+            resMedicineList list = await GetDrugsListFromLiveDB(new reqMedicineList { device_id = new CommonServices().GetMACAddress(), want_full_list = wantFullList, token = token });
+            SaveDrugsList(list, userId);
+            return list;
+        }
 
+        /// <summary>
+        /// Stores a synced medicine list in the local Drugs table: each row replaces the pharmacy's row of the same
+        /// drug and insurer, after the drugs listed as removed have gone.
+        /// </summary>
+        public void SaveDrugsList(resMedicineList list, int userId)
+        {
+            using (var db = new SQLiteDBContext())
+            {
+                foreach (resRemovalMedicineList removed in list.updatedMedicine ?? new List<resRemovalMedicineList>())
+                {
+                    db.Drugs.RemoveRange(db.Drugs.Where(drg => drg.user_id == userId && drg.drug_id == removed.drug_id));
+                }
+                db.SaveChanges();
+                foreach (addMeedicineList drug in list.body ?? new List<addMeedicineList>())
+                {
+                    db.Drugs.RemoveRange(db.Drugs.Where(drg => drg.user_id == userId && drg.drug_id == drug.drug_id && drg.insurance_company_id == drug.insurance_company_id));
+                    db.Drugs.Add(new Drugs
+                    {
+                        drug_id = drug.drug_id,
+                        name = drug.name,
+                        brand_name = drug.brand_name,
+                        pharmacy_price = drug.pharmacy_price,
+                        insurance_company_id = drug.insurance_company_id,
+                        insurance_company_name = drug.insurance_company_name,
+                        local_agent = drug.local_agent,
+                        manufacturer_company = drug.manufacturer_company,
+                        dosage_units = drug.dosage_units,
+                        quantity_measuring = drug.quantity_measuring,
+                        user_id = userId
+                    });
+                    db.SaveChanges();
+                }
+            }
+        }
     }
 }

@@ -531,6 +531,81 @@ namespace SelsaVel.Views.HighResolution.Home
         }
 
         /// <summary>
+        /// Called when a prescription or claim form image is chosen: it takes the first of the five free places.
+        /// </summary>
+        private void imgUploadPrescription_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            AddDocumentImage(new[] { imgThumbPresExpression1, imgThumbPresExpression2, imgThumbPresExpression3, imgThumbPresExpression4, imgThumbPresExpression5 },
+                new[] { btnPress1, btnPress2, btnPress3, btnPress4, btnPress5 }, lbluploadPreErrorMessage);
+        }
+
+        private void imgUploadClaimForm_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            AddDocumentImage(new[] { imgThumbClaimExpression1, imgThumbClaimExpression2, imgThumbClaimExpression3, imgThumbClaimExpression4, imgThumbClaimExpression5 },
+                new[] { cancelTCEImg1, cancelTCEImg2, cancelTCEImg3, cancelTCEImg4, cancelTCEImg5 }, lbluploadclaimErrorMessage);
+        }
+
+        private void AddDocumentImage(System.Windows.Controls.Image[] thumbs, System.Windows.Controls.Button[] cancelButtons, System.Windows.Controls.Label errorMessage)
+        {
+            try
+            {
+                errorMessage.Content = "";
+                int free = System.Array.FindIndex(thumbs, x => x.Source == null);
+                if (free < 0)
+                {
+                    errorMessage.Content = "You can upload 5 images at the most.";
+                    return;
+                }
+                Microsoft.Win32.OpenFileDialog openFiledlg = new Microsoft.Win32.OpenFileDialog();
+                openFiledlg.Filter = "Image files (*.jpg;*.jpeg;*.png)|*.jpg;*.jpeg;*.png|All Files (*.*)|*.*";
+                if (openFiledlg.ShowDialog() == true)
+                {
+                    thumbs[free].Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(openFiledlg.FileName));
+                    cancelButtons[free].Visibility = System.Windows.Visibility.Visible;
+                }
+            }
+            catch (System.Exception ex)
+            {
+            }
+        }
+
+        private void saveClaimLocally_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            saveClaim(1);
+        }
+
+        private void saveClaimOnLive_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            saveClaim(2);
+        }
+
+        /// <summary>
+        /// Called when the local medicine list is brought up to date from the live database.
+        /// </summary>
+        private async void sync_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            mainGrid.Opacity = 0.3;
+            loader.Visibility = System.Windows.Visibility.Visible;
+            try
+            {
+                SelsaVel.Models.Database.resMedicineList list = await this._dbServices.SyncDrugsList(this._token, this._resUserData.id);
+                if (string.IsNullOrWhiteSpace(list.message))
+                {
+                    ToastNotifications.Messages.SuccessExtensions.ShowSuccess(notifier, "Medicine list updated", options);
+                }
+                else if (list.message == _customMessages.authError)
+                {
+                    this._common.openMainWindow();
+                }
+            }
+            catch (System.Exception ex)
+            {
+            }
+            loader.Visibility = System.Windows.Visibility.Collapsed;
+            mainGrid.Opacity = 1;
+        }
+
+        /// <summary>
         /// Called when submit or save claim from (claimReceivedDetails or pendingBankAccountRegistration or incompleteBankAccountRegistrations).
         /// </summary>
         public async void saveClaim(int type)
@@ -584,7 +659,7 @@ namespace SelsaVel.Views.HighResolution.Home
                 {
                     req.claim_id = System.Convert.ToString(this.draftedId);
                     req.submit_type = 2; //not drafted
-                    req.type_id = this.type_id;
+                    req.type_id = type_id;
                 }, System.Windows.Threading.DispatcherPriority.Input);
 
                 base.Dispatcher.Invoke(new System.Action(async () =>

@@ -84,6 +84,112 @@ namespace SelsaVel.Views.HighResolution.Home
             catch (Exception ex) { }
         }
 
+        private void cmbInsuranceCompany_SelectedIndexChanged(object sender, SelectionChangedEventArgs e)
+        {
+            try
+            {
+                InsuranceComapny insurance = _insuranceList.body[cmbInsuranceCompany.SelectedIndex];
+                _insuranceCompanyId = Convert.ToString(insurance.id);
+                if (_isInsuranceCompanyCode)
+                {
+                    // a draft being amended shows its own search options
+                    _isInsuranceCompanyCode = false;
+                    return;
+                }
+                imgMemberNo.Source = bitmapMemberNo;
+                imgSmartCard.Source = insurance.name.ToLower().Contains("liaison") ? bitmapLiasonGroupLogo : bitmapSmartMedicalCard;
+                gridProfile.RowDefinitions[3].Height = new GridLength(0, GridUnitType.Auto);
+                gridProfile.RowDefinitions[3].MaxHeight = 300;
+                ShowSearchOptions(insurance.is_insurance_card, insurance.is_smart_card);
+            }
+            catch (Exception ex) { }
+        }
+
+        private void MemberNo_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            // only what the user types is searched, not the number the page fills in
+            if (txtMembershipId.IsKeyboardFocused)
+                TASearchMemberNumber.TextChanged();
+        }
+
+        private void TASearchMemberNumber_Idled(object sender, EventArgs e)
+        {
+            Dispatcher.Invoke(new Action(() =>
+            {
+                if (txtMembershipId.Text.Trim().Length > 2)
+                    btnGetPatientByMemberId_Click();
+            }));
+        }
+
+        private void btnPatientSearch_Click(object sender, RoutedEventArgs e)
+        {
+            btnGetPatientByMemberId_Click();
+        }
+
+        private void listBoxInsuranceData_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (listBoxInsuranceData.SelectedItem != null)
+                AmendClaim();
+        }
+
+        private void listBoxPatient_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (listBoxPatient.SelectedItem != null)
+            {
+                // the picked patient fills the form the way a member number result does
+                popupEmployer.IsOpen = false;
+                listBoxInsuranceData.ItemsSource = listBoxPatient.ItemsSource;
+                listBoxInsuranceData.SelectedItem = listBoxPatient.SelectedItem;
+            }
+        }
+
+        private void patientSearchTextBox2_TextChanged(object sender, KeyEventArgs e)
+        {
+            txtEmployerName2.Text = txtEmployerName.Text;
+        }
+
+        private void patientSearchTextBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            assistant.TextChanged();
+        }
+
+        private void assistant_Idled(object sender, EventArgs e)
+        {
+            Dispatcher.Invoke(new Action(() =>
+            {
+                string search = txtEmployerName2.Text.Trim().ToLower();
+                listBoxPatient.Items.Filter = x => Convert.ToString(((ListDependantPatient)x).beneficiary_name).ToLower().Contains(search)
+                    || Convert.ToString(((ListDependantPatient)x).policy_holder_name).ToLower().Contains(search);
+                errorLabel.Content = listBoxPatient.Items.IsEmpty ? _customMsz.no_data_found : string.Empty;
+            }));
+        }
+
+        private void btnClosePopup_Click(object sender, RoutedEventArgs e)
+        {
+            popupEmployer.IsOpen = false;
+        }
+
+        private void txtSmartCardNumber_TextChanged(object sender, KeyEventArgs e)
+        {
+            try
+            {
+                // an LCT card is searched by the number typed; other smart cards are looked up first
+                if (!txtSmartCardNumber.IsReadOnly && !_insuranceList.body[cmbInsuranceCompany.SelectedIndex].name.ToLower().Contains("liaison"))
+                {
+                    txtSearchSmartCard.Text = txtSmartCardNumber.Text;
+                    popupSmartCard.IsOpen = true;
+                    txtSearchSmartCard.Focus();
+                    txtSearchSmartCard.CaretIndex = txtSearchSmartCard.Text.Length;
+                }
+            }
+            catch (Exception ex) { }
+        }
+
+        private void btnSmartCardClosePopup_Click(object sender, RoutedEventArgs e)
+        {
+            popupSmartCard.IsOpen = false;
+        }
+
         private void txtTotalMedicineQuantity_TextChanged(object sender, TextChangedEventArgs e)
         {
             try
@@ -137,6 +243,48 @@ namespace SelsaVel.Views.HighResolution.Home
                     txtICD10.Text = body.code + "   " + body.code_description;
                     listBoxICD10.ItemsSource = "";
                 }
+            }
+            catch (Exception ex) { }
+        }
+
+        private void txtICD10_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (!_isIDC10Search)
+                TASearchICD10.TextChanged();
+            else
+                _isIDC10Search = false;
+        }
+
+        private void TASearchICD10_Idled(object sender, EventArgs e)
+        {
+            Dispatcher.Invoke(new Action(() =>
+            {
+                SearchICD10();
+            }));
+        }
+
+        private async void SearchICD10()
+        {
+            try
+            {
+                if (txtICD10.Text.Trim().Length > 2)
+                {
+                    reqIDC10List reqIDC10List = new reqIDC10List();
+                    reqIDC10List.token = _token;
+                    reqIDC10List.code = txtICD10.Text.Trim();
+                    reqIDC10List.insurance_company_id = _insuranceCompanyId;
+                    reqIDC10List.offset = 0;
+                    reqIDC10List.limit = 10;
+                    resIDC10List res = await _service.SearchICD10Service(reqIDC10List);
+                    if (res.message == _customMessages.authError)
+                    {
+                        notifier.ShowError(res.message, options);
+                        _common.openMainWindow();
+                    }
+                    listBoxICD10.ItemsSource = res.body;
+                }
+                else
+                    listBoxICD10.ItemsSource = "";
             }
             catch (Exception ex) { }
         }

@@ -602,6 +602,36 @@ namespace SelsaVel.Views.HighResolution.Home
             {
             }
         }
+
+        public async void sendOtpAndSavePhoneNumber()
+        {
+            try
+            {
+                if (!checkPhoneNumber())
+                {
+                    var res = await sendOtpWithMobileNumber();
+                    if (res.user_status == 6 || res.user_status == 1 || res.user_status == 3)
+                    {
+                        notifier.ShowSuccess(_customMsz.otp_resend_success, options);
+                    }
+                    else if (!string.IsNullOrWhiteSpace(res.message))
+                    {
+                        notifier.ShowError(res.message, options);
+                        if (res.message == _customMessages.authError)
+                        {
+                            _common.openMainWindow();
+                        }
+                    }
+                    else
+                    {
+                        MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
         #region Primary phone Number 
         private void cbPhoneNumberChecked(object sender, RoutedEventArgs e)
         {

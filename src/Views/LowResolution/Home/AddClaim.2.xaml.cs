@@ -1,12 +1,6 @@
 namespace SelsaVel.Views.LowResolution.Home
 {
     using SelsaVel.Models;
-    using SelsaVel.Properties;
-    using SelsaVel.Threads;
-    using SelsaVel.Views.LowResolution.ClaimsFlow;
-    using SelsaVel.Views.LowResolution.Login;
-    using SelsaVel.Views.Desktop;
-    using SelsaVel.Views.Mobile;
     using System.Windows;
     using System.Windows.Controls;
     /// <summary>

@@ -7,14 +7,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Imaging;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using SelsaVel.Views.Dialogues;
-using SelsaVel.Helper;
 using SelsaVel.Models;
-using SelsaVel.Models.Claims;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.ManageProfile;
 using Microsoft.Win32;
-using SelsaVel.Models.Procedures;
 
 namespace SelsaVel.Views.LowResolution.Home
 {
@@ -243,6 +238,50 @@ namespace SelsaVel.Views.LowResolution.Home
             {
                 this.listBoxInsuranceData.ItemsSource = this.res;
             }
+        }
+
+        private void listBoxInsuranceData_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (listBoxInsuranceData.SelectedItem != null)
+            {
+                ListDependantPatient listData = (ListDependantPatient)listBoxInsuranceData.SelectedItem;
+                res = (List<GetPatientDataByMemberShipId>)listBoxInsuranceData.ItemsSource;
+                req.insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id;
+                req1 = new reqInsuranceList { token = _token, user_Id = listData.user_id, entity_id = listData.entity_id };
+                SetFieldsValueBasedOnSelectedPatient(listData);
+            }
+        }
+
+        private void listBoxPatient_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (listBoxPatient.SelectedItem != null)
+            {
+                // the picked patient fills the form the way a member number result does
+                popupEmployer.IsOpen = false;
+                listBoxInsuranceData.ItemsSource = listBoxPatient.ItemsSource;
+                listBoxInsuranceData.SelectedItem = listBoxPatient.SelectedItem;
+            }
+        }
+
+        private void patientSearchTextBox_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            assistant.TextChanged();
+        }
+
+        private void assistant_Idled(object sender, EventArgs e)
+        {
+            Dispatcher.Invoke(new Action(() =>
+            {
+                string search = txtEmployerName2.Text.Trim().ToLower();
+                listBoxPatient.Items.Filter = x => Convert.ToString(((ListDependantPatient)x).beneficiary_name).ToLower().Contains(search)
+                    || Convert.ToString(((ListDependantPatient)x).policy_holder_name).ToLower().Contains(search);
+                errorLabel.Content = listBoxPatient.Items.IsEmpty ? _customMsz.no_data_found : string.Empty;
+            }));
+        }
+
+        private void btnClosePopup_Click(object sender, RoutedEventArgs e)
+        {
+            popupEmployer.IsOpen = false;
         }
     }
 }

@@ -1,8 +1,5 @@
-using SelsaVel.Views.LowResolution.Common;
-using SelsaVel.Views.LowResolution.ManageProfile;
 using SelsaVel.Models.Home;
 using SelsaVel.Models.Accounts;
-using SelsaVel.Services.Home;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,22 +9,11 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using SelsaVel.Services.Accounts;
-using SelsaVel.Sneezometer.GMaps;
-using GMap.NET.WindowsPresentation;
-using GMap.NET;
-using GMap.NET.MapProviders;
-using SelsaVel.Models.Consultation;
-using SelsaVel.Services.Consultation;
-using SelsaVel.Services;
 using SelsaVel.Auxiliary.Enum;
-using SelsaVel.Services.Notification;
 using ToastNotifications.Messages;
-using Rave;
 using SelsaVel.Auxiliary;
 using System.Collections;
 using Microsoft.Win32;
-using static SelsaVel.Auxiliary.GlobalDataCache;
 
 namespace SelsaVel.Views.LowResolution.Home
 {
@@ -261,7 +247,7 @@ namespace SelsaVel.Views.LowResolution.Home
             {
                 if (!(txtAddDoctorPhoneNumber.Text.Trim().Length == _countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number))
                 {
-                    if (txtAddDoctorPhoneNumber.Text.Trim().Length == _countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number + 1 && txtAddDoctorPhoneNumber.Text.StartsWith('0'))
+                    if (txtAddDoctorPhoneNumber.Text.Trim().Length == _countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number + 1 && txtAddDoctorPhoneNumber.Text.StartsWith("0"))
                     {
                         isError = false;
                         string number = txtAddDoctorPhoneNumber.Text.Substring(1);
@@ -461,7 +447,7 @@ namespace SelsaVel.Views.LowResolution.Home
             {
                 if (!(txtAddClinicPhoneNumber.Text.Trim().Length == _countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number))
                 {
-                    if (txtAddClinicPhoneNumber.Text.Trim().Length == _countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number + 1 && txtAddClinicPhoneNumber.Text.StartsWith('0'))
+                    if (txtAddClinicPhoneNumber.Text.Trim().Length == _countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number + 1 && txtAddClinicPhoneNumber.Text.StartsWith("0"))
                     {
                         isError = false;
                         string number = txtAddClinicPhoneNumber.Text.Substring(1);
@@ -645,8 +631,8 @@ namespace SelsaVel.Views.LowResolution.Home
                     doasage = 0;
                 else
                     doasage = Convert.ToInt32(txtDosage.Text);
-                int frequencyCount = cmbFrequency.SelectedIndex;
-                int durationCount = cmbDuration.SelectedIndex;
+                int frequencyCount = cmbFrequency.SelectedIndex + 1;
+                int durationCount = cmbDuration.SelectedIndex + 1;
                 float medicinePrice;
                 if (string.IsNullOrWhiteSpace(txtAddPrice.Text))
                     medicinePrice = 0;
@@ -678,6 +664,125 @@ namespace SelsaVel.Views.LowResolution.Home
             cmbSupplyingfrequency.IsEnabled = true;
             txtMedicineName.Text = string.Empty;
             txtDosage.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// Calculates the quantity from the dosage, the frequency and the duration.
+        /// </summary>
+        public void calculateQuentity()
+        {
+            calculateTotalPriceAndDoasage();
+        }
+
+        /// <summary>
+        /// Opens the medicine popup to add a medicine.
+        /// </summary>
+        private void btnAddMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            clearMedicinePopupFields();
+            isMedicineLocalId = 0;
+            lblError.Content = string.Empty;
+            popupAddMedicine.IsOpen = true;
+            mainGrid.Opacity = 0.3;
+            txtMedicineName.Focus();
+        }
+
+        /// <summary>
+        /// Opens the medicine popup to edit the medicine of the row.
+        /// </summary>
+        private void btnEditMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            addMedicineIntoTable medicine = (addMedicineIntoTable)((Button)sender).DataContext;
+            isMedicineLocalId = medicine.id;
+            _isMedicineSearch = true;
+            txtMedicineName.Text = medicine.name;
+            _medicineName = medicine.name;
+            drugId = medicine.drug_id;
+            txtAddPrice.Text = medicine.price;
+            cmbFormulation.Text = medicine.formulation;
+            txtDosage.Text = medicine.dosage;
+            cmbFrequency.Text = medicine.frequency;
+            cmbDuration.Text = medicine.duration;
+            cmbFoodInstructions.Text = medicine.foodInstruction;
+            cmbSupplyingfrequency.Text = medicine.supplyingFrequency;
+            cmbRepetitioncycle.Text = medicine.repetitionCycle;
+            txtTotalMedicineQuantity.Text = medicine.quantity;
+            lblError.Content = string.Empty;
+            popupAddMedicine.IsOpen = true;
+            mainGrid.Opacity = 0.3;
+        }
+
+        /// <summary>
+        /// Removes the medicine of the row; a saved one is removed from the claim when the medicines are saved.
+        /// </summary>
+        private void btnRemoveMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            if (MessageBox.Show(_customMsz.delete_confirmation, "Delete Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+            {
+                addMedicineIntoTable medicine = (addMedicineIntoTable)((Button)sender).DataContext;
+                addMedicineGridDataInfo.Remove(medicine);
+                _removedDrugIds.Add(medicine.drug_id);
+                bindMedicineTable();
+            }
+        }
+
+        /// <summary>
+        /// Closes the medicine popup.
+        /// </summary>
+        private void btnCancelMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            popupAddMedicine.IsOpen = false;
+            mainGrid.Opacity = 1;
+        }
+
+        /// <summary>
+        /// Adds the medicine of the popup to the table, or updates the one being edited.
+        /// </summary>
+        private void btnAddMedicineToTable_Click(object sender, RoutedEventArgs e)
+        {
+            if (string.IsNullOrWhiteSpace(drugId) || txtMedicineName.Text != _medicineName)
+                lblError.Content = "Please select the medicine from the list.";
+            else if (string.IsNullOrWhiteSpace(txtDosage.Text) || cmbFormulation.SelectedIndex < 0 || cmbFrequency.SelectedIndex < 0 || cmbDuration.SelectedIndex < 0 || cmbFoodInstructions.SelectedIndex < 0)
+                lblError.Content = "Please fill in the formulation, dosage, frequency, duration and food instruction.";
+            else if (!int.TryParse(txtTotalMedicineQuantity.Text, out int quantity) || quantity <= 0)
+                lblError.Content = "Please enter the quantity.";
+            else
+            {
+                addMedicineGridDataInfo = addMedicineGridDataInfo ?? new List<addMedicineIntoTable>();
+                addMedicineIntoTable medicine = addMedicineGridDataInfo.FirstOrDefault(x => x.id == isMedicineLocalId);
+                if (medicine == null)
+                {
+                    medicine = new addMedicineIntoTable { notes = "" };
+                    addMedicineGridDataInfo.Add(medicine);
+                }
+                else if (medicine.drug_id != drugId)
+                    _removedDrugIds.Add(medicine.drug_id);
+                medicine.drug_id = drugId;
+                medicine.name = _medicineName;
+                medicine.price = txtAddPrice.Text;
+                medicine.formulation = cmbFormulation.Text;
+                medicine.dosage = txtDosage.Text;
+                medicine.frequency = cmbFrequency.Text;
+                medicine.duration = cmbDuration.Text;
+                medicine.foodInstruction = cmbFoodInstructions.Text;
+                medicine.supplyingFrequency = cmbSupplyingfrequency.Text;
+                medicine.repetitionCycle = cmbRepetitioncycle.Text;
+                medicine.quantity = txtTotalMedicineQuantity.Text;
+                bindMedicineTable();
+                btnCancelMedicine_Click(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// Shows the medicines, numbered, and their total amount.
+        /// </summary>
+        private void bindMedicineTable()
+        {
+            for (int i = 0; i < addMedicineGridDataInfo.Count; i++)
+                addMedicineGridDataInfo[i].id = i + 1;
+            listMedicine.ItemsSource = null;
+            listMedicine.ItemsSource = addMedicineGridDataInfo;
+            totalAmount.Content = "Total Amount : " + addMedicineGridDataInfo.Sum(x => Convert.ToDouble(x.price) * Convert.ToDouble(x.quantity)).ToString("0.00");
         }
 
         /// <summary>

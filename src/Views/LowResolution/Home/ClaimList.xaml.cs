@@ -22,7 +22,6 @@ using ToastNotifications;
 using ToastNotifications.Messages;
 using ToastNotifications.Core;
 using ToastNotifications.Lifetime;
-using ToastNotifications.Lifetime.Clear;
 using ToastNotifications.Position;
 using Window = System.Windows.Window;
 using Hyperlink = System.Windows.Documents.Hyperlink;

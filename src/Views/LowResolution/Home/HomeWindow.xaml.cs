@@ -19,6 +19,7 @@ namespace SelsaVel.Views.LowResolution.Home
         private string apiURL = ConfigurationManager.AppSettings["apiEndPoint"].ToString();
         private AccountService _accountService = new AccountService();
         private PushNotificationService _pushNotificationService = new PushNotificationService();
+        private DatabaseSyncService _databaseSyncService = new DatabaseSyncService();
         private Common _common = new Common();
         private RespGetUserProfile _userProfile = new RespGetUserProfile();
         private string _notificationsCount = "0";
@@ -41,6 +42,7 @@ namespace SelsaVel.Views.LowResolution.Home
             worker.DoWork += async (sender, e) =>
             {
                 _userProfile = await _accountService.StartSession(res, req, country_code);
+                await _databaseSyncService.SyncDrugsList(Globals._publicToken, Globals._user_id);
                 respPushNotification notifications = await _pushNotificationService.GetPushNotifications(new reqPushNotification { token = Globals._publicToken });
                 _notificationsCount = notifications.total ?? "0";
                 Globals._redDotStatus = _notificationsCount != "0";

@@ -16,10 +16,7 @@ using ToastNotifications.Core;
 using ToastNotifications.Lifetime;
 using ToastNotifications.Messages;
 using ToastNotifications.Position;
-using static SelsaVel.Models.Common;
-using static SelsaVel.Models.Home.ICD10;
-using static SelsaVel.Models.Home.ICD10Progressive;
-using static SelsaVel.Models.Home.MedicineSearch;
+using SelsaVel.Models.Home;
 
 #endregion
 
@@ -99,6 +96,80 @@ namespace SelsaVel.Views.MediumResolution.Home {
     }
     #endregion
 
+    #region Patient Search
+    private void cmbInsuranceCompany_SelectedIndexChanged(object sender,SelectionChangedEventArgs e) {
+      try {
+        InsuranceComapny insurance = _insuranceList.body[cmbInsuranceCompany.SelectedIndex];
+        _insuranceCompanyId = Convert.ToString(insurance.id);
+        if(_isInsuranceCompanyCode) {
+          // a draft being amended shows its own search options
+          _isInsuranceCompanyCode = false;
+          return;
+        }
+        imgMemberNo.Source = bitmapMemberNo;
+        imgSmartCard.Source = insurance.name.ToLower().Contains("liaison") ? bitmapLiasonGroupLogo : bitmapSmartMedicalCard;
+        gridProfile.RowDefinitions[3].Height = new GridLength(0,GridUnitType.Auto);
+        gridProfile.RowDefinitions[3].MaxHeight = 300;
+        ShowSearchOptions(insurance.is_insurance_card,insurance.is_smart_card);
+      }
+      catch(Exception ex) {
+      }
+    }
+    private void MemberNo_TextChanged(object sender,TextChangedEventArgs e) {
+      // only what the user types is searched, not the number the page fills in
+      if(txtMembershipId.IsKeyboardFocused) TASearchMemberNumber.TextChanged();
+    }
+    private void TASearchMemberNumber_Idled(object sender,EventArgs e) {
+      Dispatcher.Invoke(new Action(() => {
+        if(txtMembershipId.Text.Trim().Length > 2) cmbInsuranceCompany_SelectionChanged(sender,null);
+      }));
+    }
+    private void btnPatientSearch_Click(object sender,RoutedEventArgs e) {
+      cmbInsuranceCompany_SelectionChanged(sender,null);
+    }
+    private void txtSmartCardNumber_TextChanged(object sender,KeyEventArgs e) {
+      try {
+        // an LCT card is searched by the number typed; other smart cards are looked up first
+        if(!txtSmartCardNumber.IsReadOnly && !_insuranceList.body[cmbInsuranceCompany.SelectedIndex].name.ToLower().Contains("liaison")) {
+          txtSearchSmartCard.Text = txtSmartCardNumber.Text;
+          popupSmartCard.IsOpen = true;
+          txtSearchSmartCard.Focus();
+          txtSearchSmartCard.CaretIndex = txtSearchSmartCard.Text.Length;
+        }
+      }
+      catch(Exception ex) {
+      }
+    }
+    private void btnSmartCardClosePopup_Click(object sender,RoutedEventArgs e) {
+      popupSmartCard.IsOpen = false;
+    }
+    private void listBoxPatient_SelectionChanged(object sender,SelectionChangedEventArgs e) {
+      if(listBoxPatient.SelectedItem != null) {
+        // the picked patient fills the form the way a member number result does
+        popupEmployer.IsOpen = false;
+        listBoxInsuranceData.ItemsSource = listBoxPatient.ItemsSource;
+        listBoxInsuranceData.SelectedItem = listBoxPatient.SelectedItem;
+      }
+    }
+    private void patientSearchTextBox2_TextChanged(object sender,KeyEventArgs e) {
+      txtEmployerName2.Text = txtEmployerName.Text;
+    }
+    private void patientSearchTextBox_TextChanged(object sender,TextChangedEventArgs e) {
+      assistant.TextChanged();
+    }
+    private void assistant_Idled(object sender,EventArgs e) {
+      Dispatcher.Invoke(new Action(() => {
+        string search = txtEmployerName2.Text.Trim().ToLower();
+        listBoxPatient.Items.Filter = x => Convert.ToString(((ListDependantPatient)x).beneficiary_name).ToLower().Contains(search)
+          || Convert.ToString(((ListDependantPatient)x).policy_holder_name).ToLower().Contains(search);
+        errorLabel.Content = listBoxPatient.Items.IsEmpty ? _customMsz.no_data_found : string.Empty;
+      }));
+    }
+    private void btnClosePopup_Click(object sender,RoutedEventArgs e) {
+      popupEmployer.IsOpen = false;
+    }
+    #endregion
+
     private void txtTotalMedicineQuantity_TextChanged(object sender,TextChangedEventArgs e) {
       try {
         if(!string.IsNullOrWhiteSpace(txtTotalMedicineQuantity.Text)) {
@@ -140,6 +211,38 @@ namespace SelsaVel.Views.MediumResolution.Home {
           _isIDC10Search = true;
           txticd10Des.Content = code;
           txtICD10.Text = medicine.code + "   " + medicine.code_description;
+          listBoxICD10.ItemsSource = "";
+        }
+      }
+      catch(Exception ex) {
+      }
+    }
+    private void txtICD10_TextChanged(object sender,TextChangedEventArgs e) {
+      try {
+        if(!_isIDC10Search) TASearchICD10.TextChanged();
+        else _isIDC10Search = false;
+      }
+      catch(Exception ex) {
+      }
+    }
+    private void TASearchICD10_Idled(object sender,EventArgs e) {
+      Dispatcher.Invoke(new Action(() => SearchICD10()));
+    }
+    private async void SearchICD10() {
+      try {
+        if(txtICD10.Text.Trim().Length > 2) {
+          var req = new reqIDC10List();
+          req.token = _token;
+          req.code = txtICD10.Text;
+          req.insurance_company_id = _insuranceCompanyId;
+          resIDC10List res = await _service.SearchICD10Service(req);
+          if(res.message == _customMsz.authError) {
+            MessageBox.Show(Convert.ToString(res.message),"Error",MessageBoxButton.OK,MessageBoxImage.Error);
+            _common.openMainWindow();
+          }
+          listBoxICD10.ItemsSource = res.body;
+        }
+        else {
           listBoxICD10.ItemsSource = "";
         }
       }

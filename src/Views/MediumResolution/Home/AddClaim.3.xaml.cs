@@ -19,7 +19,6 @@ using Newtonsoft.Json.Serialization;
 using ToastNotifications;
 using ToastNotifications.Core;
 using ToastNotifications.Lifetime;
-using ToastNotifications.Lifetime.Clear;
 using ToastNotifications.Messages;
 using ToastNotifications.Position;
 using DataRow = System.Data.DataRow;
@@ -605,7 +604,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     _insuranceList = res;
                     if (_insuranceList.body != null)
                         cmbInsuranceCompany.ItemsSource = _insuranceList.body;
-                }), System.Windows.Threading.DispatcherPriority.Background);
+                }), System.Windows.Threading.DispatcherPriority.Normal);
             }
             catch (Exception ex)
             {

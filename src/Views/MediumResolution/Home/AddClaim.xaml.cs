@@ -13,7 +13,6 @@ using System.Windows.Media.TextFormatting;
 using SelsaVel.Auxiliary;
 using SelsaVel.Models.Database;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.Response;
 using SelsaVel.Sevices;
 using SelsaVel.SqlLiteDB;
 using ToastNotifications;

@@ -6,21 +6,10 @@ using ToastNotifications;
 using ToastNotifications.Messages;
 using ToastNotifications.Lifetime;
 using ToastNotifications.Position;
-using SelsaVel.Common.Dialog;
-using SelsaVel.Models.Accounts.Membership;
 using Newtonsoft.Json;
 using SelsaVel.Sevices;
-using SelsaVel.Base;
 using System.IO;
-using SelsaVel.Configuration;
-using SelsaVel.Models.Contractors.Projects;
-using SelsaVel.Models.Accounts.SignInModel;
-using SelsaVel.Models.Utils.FileUpload;
 
-using SelsaVel.Common.Utilities.AppUtils;
-using SelsaVel.Views.Forms.Claims;
-using SelsaVel.Common.Utilities;
-using SelsaVel.Views.HighResolution.Claims;
 using SelsaVel.Models.Accounts.Otp;
 
 namespace SelsaVel.Views.MediumResolution.Home

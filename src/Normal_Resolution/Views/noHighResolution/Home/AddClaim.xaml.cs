@@ -1,9 +1,6 @@
 using SelsaVel.Auxiliary.Enum;
 using SelsaVel.Models.Accounts;
 using SelsaVel.Models.Home;
-using SelsaVel.Utilities;
-using SelsaVel.Utilities.Accounts;
-using SelsaVel.Views.HighResolution.Accounts;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -245,7 +242,7 @@ namespace SelsaVel.Views.HighResolution.Home
             {
                 if (txtAddDoctorPhoneNumber.Text.Trim().Length != _countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number)
                 {
-                    if (txtAddDoctorPhoneNumber.Text.Trim().Length == (_countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number + 1) && txtAddDoctorPhoneNumber.Text.StartsWith('0'))
+                    if (txtAddDoctorPhoneNumber.Text.Trim().Length == (_countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number + 1) && txtAddDoctorPhoneNumber.Text.StartsWith("0"))
                     {
                         isValid = false;
                         string gh = txtAddDoctorPhoneNumber.Text.Substring(1);
@@ -448,7 +445,7 @@ namespace SelsaVel.Views.HighResolution.Home
             {
                 if (txtAddClinicPhoneNumber.Text.Trim().Length != _countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number)
                 {
-                    if (txtAddClinicPhoneNumber.Text.Trim().Length == (_countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number + 1) && txtAddClinicPhoneNumber.Text.StartsWith('0'))
+                    if (txtAddClinicPhoneNumber.Text.Trim().Length == (_countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number + 1) && txtAddClinicPhoneNumber.Text.StartsWith("0"))
                     {
                         isValid = false;
                         string yu = txtAddClinicPhoneNumber.Text.Substring(1);

@@ -13,23 +13,15 @@ using ToastNotifications.Messages;
 using ToastNotifications.Lifetime;
 using ToastNotifications.Core;
 using SelsaVel.Models;
-using SelsaVel.Services.Account;
-using SelsaVel.Services.Home;
 using SelsaVel.SqlLiteDB;
-using SelsaVel.Services.Common;
-using SelsaVel.Services.Database;
 using SelsaVel.Auxiliary.Enum;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using SelsaVel.Models.Accounts.Otp;
-using SelsaVel.ApplicationStaticData;
-using SelsaVel.Views.Popups.Common;
 using Microsoft.EntityFrameworkCore;
 using SelsaVel.Models.Home;
 using System.Net.Http;
 using System.Drawing;
-using SelsaVel.Windows.Hyperlink.Masters;
-using SelsaVel.Auxiliary.Constants;
 using Brushes = System.Windows.Media.Brushes;
 using Image = System.Windows.Controls.Image;
 using Rectangle = System.Windows.Shapes.Rectangle;
@@ -139,6 +131,24 @@ namespace SelsaVel.Views.LowResolution.Home
             catch (Exception ex)
             { }
         }
+        private void openbenefitpopup_click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            try
+            {
+                BrushConverter bc = new BrushConverter();
+                lstboxBenefits.Children.Clear();
+                for (int i = 2; i < insuranceBenefitsList.Count; i++)
+                {
+                    Label label = new Label();
+                    label.Content = insuranceBenefitsList[i].name;
+                    label.Background = (System.Windows.Media.Brush)bc.ConvertFromString(insuranceBenefitsList[i].status == 1 ? "#b3ffd9" : insuranceBenefitsList[i].status == 2 ? "#ffff99" : "#ff9980");
+                    lstboxBenefits.Children.Add(label);
+                }
+                popupShowBenefits.IsOpen = true;
+            }
+            catch (Exception ex)
+            { }
+        }
         #endregion
         public void goToPatientInfoSection_Click(object sender, System.Windows.RoutedEventArgs e)
         {
@@ -234,6 +244,7 @@ namespace SelsaVel.Views.LowResolution.Home
                         {
                             var _id = Convert.ToString(sendOTPRes.drafted_claim_id);
                             draftedId = Convert.ToInt32(_id);
+                            type_id = sendOTPRes.type_id;
                             if (!String.IsNullOrEmpty(_id))
                             {
                                 if (sendOTPRes.type_id != "2")
@@ -293,6 +304,22 @@ namespace SelsaVel.Views.LowResolution.Home
             }
             catch (Exception ex)
             { }
+        }
+        private void btnProceedMedicine_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            loader.Visibility = Visibility.Visible;
+            btnProceedMedicine.IsEnabled = false;
+            mainGrid.Opacity = 0.3;
+            backgroundWorker = new BackgroundWorker();
+            backgroundWorker.ProgressChanged += new ProgressChangedEventHandler(saveUserMedcicineDataWorker_ProgressChanged);
+            backgroundWorker.DoWork += new DoWorkEventHandler(saveUserMedcicineDataWorker_DoWork);
+            backgroundWorker.WorkerReportsProgress = true;
+            backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(saveUserMedcicineDataWorker_RunWorkerCompleted);
+            backgroundWorker.RunWorkerAsync();
+        }
+        private void btnResnedOtp_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            updateNumberAndProceed();
         }
         private void saveUserMedcicineDataWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {

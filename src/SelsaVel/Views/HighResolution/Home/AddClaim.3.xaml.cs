@@ -1,8 +1,5 @@
 using Microsoft.Win32;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.Network;
-using SelsaVel.Models.Patient;
-using SelsaVel.Views.HighResolution.Network;
 using System;
 using System.Linq;
 using System.Windows;
@@ -14,10 +11,7 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using ToastNotifications.Position;
-using Rave;
-using ToastNotifications.Messages.Error;
 using System.Windows.Media.TextFormatting;
-using SelsaVel.Models.Home.wierdDataSet;
 
 namespace SelsaVel.Views.HighResolution.Home
 {
@@ -355,6 +349,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     else
                     {
                         this.listBoxPatient.ItemsSource = resp.body;
+                        this.popupEmployer.IsOpen = true;
                         this.cbMemberConfirmation.Visibility = Visibility.Visible;
                     }
                 }

@@ -1,11 +1,4 @@
-using SelsaVel.Helpers;
-using SelsaVel.Models.ConsultationResult;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.Medical;
-using SelsaVel.Properties;
-using SelsaVel.ViewModels;
-using SelsaVel.ViewModels.Home;
-using SelsaVel.Views.HighResolution.Controls;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -14,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using ToastNotifications.Messages;
-using SelsaVel.Views.Shared;
 using System.Globalization;
 using System.Windows.Data;
 using SelsaVel.Models;
@@ -23,7 +15,6 @@ using System.Windows.Media;
 using ToastNotifications.Lifetime;
 using ToastNotifications.Position;
 using ToastNotifications;
-using SelsaVel.Helpers.AdminHelpers;
 
 namespace SelsaVel.Views.HighResolution.Home
 {
@@ -49,6 +40,10 @@ namespace SelsaVel.Views.HighResolution.Home
     {
         private async void AmendClaim()
         {
+            ListDependantPatient listData = (ListDependantPatient)listBoxInsuranceData.SelectedItem;
+            System.Collections.IEnumerable res = listBoxInsuranceData.ItemsSource;
+            reqInsuranceList req1 = new reqInsuranceList { token = _token, user_Id = listData.user_id, entity_id = listData.entity_id };
+            reqGetPatientDataByMemberShipId req = new reqGetPatientDataByMemberShipId { insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id };
             respInsuranceDetailCard resCard2 = new respInsuranceDetailCard();
             if (string.IsNullOrWhiteSpace(listData.user_id))
                 resCard2 = await _service.GetInsuranceForCard(req1, "get_benefits_with_entity");
@@ -59,7 +54,7 @@ namespace SelsaVel.Views.HighResolution.Home
             {
                 if (resCard2.body != null && resCard2.body.Count > 0)
                 {
-                    List<InsuranceDetailCard> list = resCard2.body.Where(x => x.id == this.req.insurance_company_id).ToList();
+                    List<InsuranceDetailCard> list = resCard2.body.Where(x => x.id == req.insurance_company_id).ToList();
                     InsuranceDetailCard data = list.Cast<InsuranceDetailCard>().First();
 
                     if (string.IsNullOrWhiteSpace(data.insurance_company_member_card))

@@ -9,17 +9,12 @@ using System.Windows.Media;
 using System.Data;
 using System.Windows.Input;
 using System.Threading.Tasks;
-using SelsaVel.Services.Interfaces;
 using static SelsaVel.Auxiliary.Enum.EnumMedicineFrequncy;
 using static SelsaVel.Auxiliary.Enum.EnumMedicineFoodInstructions;
 using static SelsaVel.Auxiliary.Enum.EnumMedicineFormParams;
 using SelsaVel.Models.Accounts.Otp;
-using SelsaVel.Helpers;
 using System.Net.NetworkInformation;
-using SelsaVel.Controls;
 using SelsaVel.Models.Home;
-using SelsaVel.Auxiliary.Constants;
-using SelsaVel.Views.HighResolution.Account;
 using Microsoft.Win32;
 using System.Drawing.Imaging;
 using ToastNotifications;
@@ -27,10 +22,8 @@ using ToastNotifications.Lifetime;
 using ToastNotifications.Position;
 using ToastNotifications.Messages;
 using ToastNotifications.Core;
-using SelsaVel.Models.Letter;
 using SelsaVel.Auxiliary.Enum;
 using SelsaVel.SqlLiteDB;
-using SelsaVel.Services.Implementations;
 using System.Windows.Threading;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
@@ -328,6 +321,7 @@ namespace SelsaVel.Views.HighResolution.Home
                         {
                             string _id = Convert.ToString(sendOTPRes.drafted_claim_id);
                             draftedId = Convert.ToInt32(_id);
+                            type_id = sendOTPRes.type_id;
                             if (!String.IsNullOrEmpty(_id))
                             {
                                 if (sendOTPRes.type_id != "2")
@@ -624,6 +618,179 @@ namespace SelsaVel.Views.HighResolution.Home
         #region Medicine section
         private void btnClearMedicine_Click(object sender, EventArgs e)
         {
+        }
+
+        /// <summary>
+        /// The quantity to supply: the dosage, times the doses a day of the frequency, times the days of the duration.
+        /// </summary>
+        public void calculateQuentity()
+        {
+            try
+            {
+                int dosage = String.IsNullOrWhiteSpace(txtDosage.Text) ? 0 : Convert.ToInt32(txtDosage.Text);
+                int dosesADay = (int)Enum.Parse(typeof(EnumMedicineFrequncy), Convert.ToString(cmbFrequency.SelectedValue).Replace(" ", "_"));
+                int days = Convert.ToInt32(Convert.ToString(cmbDuration.SelectedValue).Split()[0]);
+                txtTotalMedicineQuantity.Text = Convert.ToString(dosage * dosesADay * days);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void btnAddMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            clearMedicinePopupFields();
+            isMedicineLocalId = 0;
+            showMedicinePopup("Add Medicine", "Add", Visibility.Collapsed);
+            txtMedicineName.Focus();
+        }
+
+        private void btnEditMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                var medicine = (addMedicineIntoTable)((Button)sender).DataContext;
+                isMedicineLocalId = medicine.id;
+                _isMedicineSearch = true;
+                txtMedicineName.Text = medicine.name;
+                _medicineName = medicine.name;
+                drugId = medicine.drug_id;
+                txtAddPrice.Text = medicine.price;
+                cmbFormulation.SelectedValue = medicine.formulation;
+                txtDosage.Text = medicine.dosage;
+                cmbFrequency.SelectedValue = medicine.frequency;
+                cmbDuration.SelectedValue = medicine.duration;
+                cmbFoodInstructions.SelectedValue = medicine.foodInstruction;
+                cmbSupplyingfrequency.SelectedValue = medicine.supplyingFrequency;
+                cmbRepetitioncycle.SelectedValue = medicine.repetitionCycle;
+                txtTotalMedicineQuantity.Text = medicine.quantity;
+                showMedicinePopup("Edit Medicine", "Update", Visibility.Visible);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void showMedicinePopup(string header, string button, Visibility cancel)
+        {
+            lblError.Content = string.Empty;
+            lblMedicineHeader.Content = header;
+            btnAddMedicine.Content = button;
+            stackPanelUpdateMedicineBtn.Visibility = cancel;
+            popupAddMedicine.IsOpen = true;
+            mainGrid.Opacity = 0.3;
+        }
+
+        private void btnAddMedicineToTable_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (String.IsNullOrWhiteSpace(drugId) || txtMedicineName.Text != _medicineName)
+                    lblError.Content = "Please select the medicine from the list.";
+                else if (String.IsNullOrWhiteSpace(txtDosage.Text) || cmbFormulation.SelectedIndex < 0 || cmbFrequency.SelectedIndex < 0 || cmbDuration.SelectedIndex < 0 || cmbFoodInstructions.SelectedIndex < 0)
+                    lblError.Content = "Please fill in the formulation, dosage, frequency, duration and food instruction.";
+                else if (!int.TryParse(txtTotalMedicineQuantity.Text, out int quantity) || quantity <= 0)
+                    lblError.Content = "Please enter the quantity.";
+                else
+                {
+                    addMedicineGridDataInfo = addMedicineGridDataInfo ?? new List<addMedicineIntoTable>();
+                    var medicine = addMedicineGridDataInfo.FirstOrDefault(x => x.id == isMedicineLocalId);
+                    if (medicine == null)
+                    {
+                        medicine = new addMedicineIntoTable { notes = "" };
+                        addMedicineGridDataInfo.Add(medicine);
+                    }
+                    else if (medicine.drug_id != drugId)
+                        _removedDrugIds.Add(medicine.drug_id);
+                    medicine.drug_id = drugId;
+                    medicine.name = _medicineName;
+                    medicine.price = txtAddPrice.Text;
+                    medicine.formulation = cmbFormulation.Text;
+                    medicine.dosage = txtDosage.Text;
+                    medicine.frequency = cmbFrequency.Text;
+                    medicine.duration = cmbDuration.Text;
+                    medicine.foodInstruction = cmbFoodInstructions.Text;
+                    medicine.supplyingFrequency = cmbSupplyingfrequency.Text;
+                    medicine.repetitionCycle = cmbRepetitioncycle.Text;
+                    medicine.quantity = txtTotalMedicineQuantity.Text;
+                    bindMedicineList();
+                    closePopup_click(sender, e);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void btnDeleteMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (System.Windows.MessageBox.Show(_customMsz.delete_confirmation, "Delete Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+                {
+                    var medicine = (addMedicineIntoTable)((Button)sender).DataContext;
+                    addMedicineGridDataInfo.Remove(medicine);
+                    _removedDrugIds.Add(medicine.drug_id);
+                    bindMedicineList();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Shows the claim's medicines, numbered, and their total amount.
+        /// </summary>
+        private void bindMedicineList()
+        {
+            for (int i = 0; i < addMedicineGridDataInfo.Count; i++)
+                addMedicineGridDataInfo[i].id = i + 1;
+            listMedicine.ItemsSource = null;
+            listMedicine.ItemsSource = addMedicineGridDataInfo;
+            double total = addMedicineGridDataInfo.Sum(x => Convert.ToDouble(x.price) * Convert.ToDouble(x.quantity));
+            totalAmount.Content = "Total Amount : " + total.ToString("0.00");
+        }
+
+        private void closePopup_click(object sender, RoutedEventArgs e)
+        {
+            popupAddMedicine.IsOpen = false;
+            mainGrid.Opacity = 1;
+        }
+
+        private void btnCancelMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            isMedicineLocalId = 0;
+            closePopup_click(sender, e);
+        }
+
+        private void btnProceedMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            if (String.IsNullOrWhiteSpace(_doctorId))
+                notifier.ShowError("Please select the doctor", options);
+            else if (String.IsNullOrWhiteSpace(_hospitalId) && cbPrivatePractice.IsChecked != true)
+                notifier.ShowError("Please select the hospital or clinic", options);
+            else if (String.IsNullOrWhiteSpace(txtICD10.Text))
+                notifier.ShowError("Please add the ICD-10 code", options);
+            else if (listMedicine.Items.Count == 0)
+                notifier.ShowError("Please add the medicines", options);
+            else
+            {
+                loader.Visibility = Visibility.Visible;
+                btnProceedMedicine.IsEnabled = false;
+                mainGrid.Opacity = .3;
+                backgroundWorker = new BackgroundWorker();
+                backgroundWorker.ProgressChanged += new ProgressChangedEventHandler(saveUserMedcicineDataWorker_ProgressChanged);
+                backgroundWorker.DoWork += new DoWorkEventHandler(saveUserMedcicineDataWorker_DoWork);
+                backgroundWorker.WorkerReportsProgress = true;
+                backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(saveUserMedcicineDataWorker_RunWorkerCompleted);
+                backgroundWorker.RunWorkerAsync();
+            }
+        }
+
+        private void btnResnedOtp_Click(object sender, RoutedEventArgs e)
+        {
+            updateNumberAndProceed();
         }
         private void TASearchMedicine_Idled(object sender, EventArgs e)
         {

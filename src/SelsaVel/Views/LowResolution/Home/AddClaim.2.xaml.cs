@@ -1,8 +1,6 @@
 using SelsaVel.Models.Accounts;
 using SelsaVel.Models.Home;
-using SelsaVel.ModuleConstants;
 using SelsaVel.SqlLiteDB;
-using SelsaVel.Utilities;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -567,7 +565,7 @@ namespace SelsaVel.Views.LowResolution.Home
             {
                 var req = new reqInsuranceList();
                 req.token = _token;
-                this.Dispatcher.Invoke(DispatcherPriority.Input, new Action(async () =>
+                this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(async () =>
                 {
                     respInsuranceList responseObj = await _service.GetInsuranceList(req);
                     _insuranceList = responseObj;
@@ -719,6 +717,28 @@ namespace SelsaVel.Views.LowResolution.Home
 
                 }
 
+            }
+            catch (Exception ex) { }
+        }
+
+        private void cmbInsuranceCompany_SelectedIndexChanged(object sender, SelectionChangedEventArgs e)
+        {
+            try
+            {
+                // the draft being amended sets its own insurer
+                if (_isInsuranceCompanyCode)
+                {
+                    _isInsuranceCompanyCode = false;
+                    return;
+                }
+                if (cmbInsuranceCompany.SelectedIndex > -1)
+                {
+                    InsuranceComapny insurance = _insuranceList.body[cmbInsuranceCompany.SelectedIndex];
+                    _insuranceCompanyId = Convert.ToString(insurance.id);
+                    gridProfile.RowDefinitions[3].Height = GridLength.Auto;
+                    gridProfile.RowDefinitions[3].MaxHeight = 300;
+                    ShowSearchOptions(insurance.is_insurance_card, insurance.is_smart_card);
+                }
             }
             catch (Exception ex) { }
         }

@@ -1,11 +1,6 @@
-using SelsaVel.Assets.Strings;
-using SelsaVel.Common;
 using SelsaVel.Models.Accounts;
-using SelsaVel.Models.Common;
 using SelsaVel.Models.Database;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.User;
-using SelsaVel.Services;
 using SelsaVel.SqlLiteDB;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
@@ -315,6 +310,51 @@ namespace SelsaVel.Views.LowResolution.Home
             {
             }
         }
+        /// <summary>
+        /// add a prescription image
+        /// </summary>
+        private void imgUploadPrescription_Click(object sender, RoutedEventArgs e)
+        {
+            addDocumentImage(new[] { imgThumbPresExpression1, imgThumbPresExpression2, imgThumbPresExpression3, imgThumbPresExpression4, imgThumbPresExpression5 },
+                new[] { btnPress1, btnPress2, btnPress3, btnPress4, btnPress5 }, lbluploadPreErrorMessage);
+        }
+
+        /// <summary>
+        /// add a claim form image
+        /// </summary>
+        private void imgUploadClaimForm_Click(object sender, RoutedEventArgs e)
+        {
+            addDocumentImage(new[] { imgThumbClaimExpression1, imgThumbClaimExpression2, imgThumbClaimExpression3, imgThumbClaimExpression4, imgThumbClaimExpression5 },
+                new[] { cancelTCEImg1, cancelTCEImg2, cancelTCEImg3, cancelTCEImg4, cancelTCEImg5 }, lbluploadclaimErrorMessage);
+        }
+
+        /// <summary>
+        /// puts the chosen image file in the first empty place of the five, with its remove button
+        /// </summary>
+        private void addDocumentImage(Image[] images, Button[] removeButtons, Label errorMessage)
+        {
+            try
+            {
+                errorMessage.Content = "";
+                int index = Array.FindIndex(images, x => x.Source == null);
+                if (index < 0)
+                {
+                    errorMessage.Content = "You can upload 5 images at the most.";
+                    return;
+                }
+                System.Windows.Forms.OpenFileDialog open_dialog = new System.Windows.Forms.OpenFileDialog();
+                open_dialog.Filter = "Image files (*.jpg)|*.jpg|All Files (*.*)|*.*";
+                open_dialog.RestoreDirectory = true;
+                if (open_dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    images[index].Source = new BitmapImage(new Uri(open_dialog.FileName));
+                    removeButtons[index].Visibility = Visibility.Visible;
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
         #endregion
 
         #region OTP varification hendler
@@ -612,6 +652,22 @@ namespace SelsaVel.Views.LowResolution.Home
 
         #region Save CLaim
         /// <summary>
+        /// save the claim as a template
+        /// </summary>
+        private void saveClaimLocally_Click(object sender, RoutedEventArgs e)
+        {
+            saveClaim(1);
+        }
+
+        /// <summary>
+        /// submit the claim to the insurance
+        /// </summary>
+        private void saveClaimOnLive_Click(object sender, RoutedEventArgs e)
+        {
+            saveClaim(2);
+        }
+
+        /// <summary>
         /// This methode will save claims as draft or on live
         /// </summary>
         /// <param name="type">1 = draft, 2 = submit on live</param>
@@ -893,6 +949,32 @@ namespace SelsaVel.Views.LowResolution.Home
         #endregion
 
         #region update drugs price
+        /// <summary>
+        /// refresh the local medicine list from the server
+        /// </summary>
+        private async void sync_Click(object sender, RoutedEventArgs e)
+        {
+            mainGrid.Opacity = 0.3;
+            loader.Visibility = Visibility.Visible;
+            try
+            {
+                resMedicineList list = await _dbServices.SyncDrugsList(_token, _resUserData.id);
+                if (string.IsNullOrWhiteSpace(list.message))
+                {
+                    notifier.ShowSuccess("Medicine list updated", options);
+                }
+                else if (list.message == _customMessages.authError)
+                {
+                    _common.openMainWindow();
+                }
+            }
+            catch (Exception)
+            {
+            }
+            loader.Visibility = Visibility.Hidden;
+            mainGrid.Opacity = 1;
+        }
+
         public async Task updatePriceOnLocalDb()
         {
             backgroundWorker = new BackgroundWorker();

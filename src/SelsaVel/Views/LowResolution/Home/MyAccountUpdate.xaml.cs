@@ -121,7 +121,7 @@ namespace SelsaVel.Views.LowResolution.Home
                         imgCr12.Source = _bitMapXl;
                 }
                 else
-        if (fileExt.ToLower() == ".excel")
+        if (fileExt.ToLower() == ".xls")
                 {
                     if (fieldName == "imgTaxCompilance")
                     {

@@ -1,10 +1,4 @@
-using SelsaVel.Models.AddClaim;
-using SelsaVel.Models.Authentication;
 using SelsaVel.Models.Home;
-using SelsaVel.Util;
-using SelsaVel.Views.Components;
-using SelsaVel.Views.Dialogs;
-using SelsaVel.Views.LowResolution.Home;
 using Microsoft.Win32;
 using System;
 using System.Linq;
@@ -17,6 +11,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
+using ToastNotifications.Messages;
 
 namespace SelsaVel.Views.MediumResolution.Home
 {
@@ -359,6 +354,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                         {
 
                             listBoxPatient.ItemsSource = resp.body;
+                            popupEmployer.IsOpen = true;
                             cbMemberConfirmation.Visibility = Visibility.Visible;
                         }
                     }
@@ -626,6 +622,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     else
                     {
                         listBoxPatient.ItemsSource = resp.body;
+                        popupEmployer.IsOpen = true;
                         cbMemberConfirmation.Visibility = Visibility.Visible;
                     }
 

@@ -1,4 +1,3 @@
-using SelsaVel.Interface.Home;
 using SelsaVel.Models.Accounts;
 using SelsaVel.Models.Home;
 using SelsaVel.Sevices;
@@ -427,6 +426,14 @@ namespace SelsaVel.Views.MediumResolution.Home
                 }), System.Windows.Threading.DispatcherPriority.Background);
 
                 RespGetUserProfile resp = await _profileService.UpdateUserProfile(req, _token, country_code);
+                if (!string.IsNullOrWhiteSpace(req.avatar))
+                {
+                    Dispatcher.Invoke(new Action(() =>
+                    {
+                        HomeWindow homeWin = (HomeWindow)Window.GetWindow(this);
+                        homeWin.SetProfilePicture(req.avatar);
+                    }), System.Windows.Threading.DispatcherPriority.Background);
+                }
                 userResp = resp;
                 if (!string.IsNullOrWhiteSpace(userResp.pharmacy_name))
                 {
@@ -469,14 +476,6 @@ namespace SelsaVel.Views.MediumResolution.Home
                             }
                             catch (Exception) { }
                         }
-                    }), System.Windows.Threading.DispatcherPriority.Background);
-                }
-                if (!string.IsNullOrWhiteSpace(req.avatar))
-                {
-                    Dispatcher.Invoke(new Action(() =>
-                    {
-                        HomeWindow homeWin = (HomeWindow)Window.GetWindow(this);
-                        homeWin.SetProfilePicture(req.avatar);
                     }), System.Windows.Threading.DispatcherPriority.Background);
                 }
 

@@ -2,6 +2,8 @@ using FontAwesome.WPF;
 using SelsaVel.Auxiliary.Enum;
 using SelsaVel.Models.Home;
 using SelsaVel.Sevices;
+// Medium and High have no claim list of their own: they show the Low one.
+using ClaimList = SelsaVel.Views.LowResolution.Home.ClaimList;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -6,22 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using SelsaVel.Helpers;
-using SelsaVel.Helpers.SQLite;
-using SelsaVel.Helpers.SQLite.Services;
-using SelsaVel.Models.AddClaim;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.LowResolutionCache;
-using SelsaVel.Models.OCR;
-using SelsaVel.Models.Paymentv2;
-using SelsaVel.Models.Reponse;
-using SelsaVel.Models.Request;
-using SelsaVel.ViewModels.AddClaim;
-using SelsaVel.ViewModels.Home;
-using SelsaVel.ViewModels.OCR;
-using SelsaVel.Windows;
-using SelsaVel.Windows.AddClaim;
-using SelsaVel.Windows.Payment;
 using ToastNotifications;
 using ToastNotifications.Core;
 using ToastNotifications.Messages;
@@ -47,6 +32,11 @@ namespace SelsaVel.Views.MediumResolution.Home
     {
         private async void listBoxInsuranceData_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (listBoxInsuranceData.SelectedItem == null) return;
+            System.Collections.IEnumerable res = listBoxInsuranceData.ItemsSource;
+            var listData = (GetPatientDataByMemberShipId)listBoxInsuranceData.SelectedItem;
+            var req = new reqGetPatientDataByMemberShipId { insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id };
+            var req1 = new reqInsuranceList { token = _token, user_Id = listData.user_id, entity_id = listData.entity_id };
             respInsuranceDetailCard rsp = new respInsuranceDetailCard();
             if(!string.IsNullOrWhiteSpace(listData.user_id))
             {

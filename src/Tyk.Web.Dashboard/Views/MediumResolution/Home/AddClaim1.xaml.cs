@@ -1,13 +1,8 @@
 using SelsaVel.Auxiliary;
 using SelsaVel.Auxiliary.Enum;
-using SelsaVel.Models.Accounts.Login;
-using SelsaVel.Models.Accounts.Login.PrincipleMemberLogin;
 using SelsaVel.Models.Accounts.Otp;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.Home.DoctorClaim;
-using SelsaVel.Services.Interfaces;
 using SelsaVel.SqlLiteDB;
-using SelsaVel.ViewModel;
 using MaterialDesignThemes.Wpf;
 using Microsoft.EntityFrameworkCore;
 using System;
@@ -242,6 +237,24 @@ namespace SelsaVel.Views.MediumResolution.Home
             return res;
         }
 
+        private void btnResnedOtp_Click(object sender, RoutedEventArgs e)
+        {
+            updateNumberAndProceed();
+        }
+
+        private void btnProceedMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            loader.Visibility = Visibility.Visible;
+            btnProceedMedicine.IsEnabled = false;
+            mainGrid.Opacity = 0.3;
+            this.backgroundWorker = new BackgroundWorker();
+            this.backgroundWorker.ProgressChanged += new ProgressChangedEventHandler(this.saveUserMedcicineDataWorker_ProgressChanged);
+            this.backgroundWorker.DoWork += new DoWorkEventHandler(this.saveUserMedcicineDataWorker_DoWork);
+            this.backgroundWorker.WorkerReportsProgress = true;
+            this.backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.saveUserMedcicineDataWorker_RunWorkerCompleted);
+            this.backgroundWorker.RunWorkerAsync();
+        }
+
         private void saveUserMedcicineDataWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
@@ -289,6 +302,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                         {
                             var _id = Convert.ToString(sendOTPRes.drafted_claim_id);
                             draftedId = Convert.ToInt32(_id);
+                            type_id = sendOTPRes.type_id;
                             if (!string.IsNullOrEmpty(_id))
                             {
                                 if (sendOTPRes.type_id != "2")

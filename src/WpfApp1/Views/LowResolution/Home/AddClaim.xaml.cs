@@ -5,14 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 
-using SelsaVelI.Utils;
-using SelsaVelII.Misc;
-using SelsaVelII.Utils;
-using SelsaVelII.DataLib;
-using SelsaVelII.Components;
-using SelsaVelII.ViewModel;
-using SelsaVelII.Model;
-using SelsaVelII.Components.General;
 using SelsaVel.Models.Home;
 
 

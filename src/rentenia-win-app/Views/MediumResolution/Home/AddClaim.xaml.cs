@@ -1,11 +1,6 @@
 using SelsaVel.Auxiliary.Enum;
-using SelsaVel.Auxiliary.Settings;
-using SelsaVel.Auxiliary.Validation;
 using SelsaVel.Models.Home;
-using SelsaVel.OtherUtilities;
-using SelsaVel.Services;
 using SelsaVel.Sevices;
-using ScanReceipt;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -641,6 +636,36 @@ namespace SelsaVel.Views.MediumResolution.Home
         private void cbMemberConfirmationUnchecked(object sender, RoutedEventArgs e)
         {
             btnProceed.IsEnabled = false;
+        }
+
+        public async void sendOtpAndSavePhoneNumber()
+        {
+            try
+            {
+                if (!checkPhoneNumber())
+                {
+                    var res = await sendOtpWithMobileNumber();
+                    if (res.user_status == 6 || res.user_status == 1 || res.user_status == 3)
+                    {
+                        notifier.ShowSuccess(_customMsz.otp_resend_success, options);
+                    }
+                    else if (!string.IsNullOrWhiteSpace(res.message))
+                    {
+                        notifier.ShowError(res.message, options);
+                        if (res.message == _customMessages.authError)
+                        {
+                            _common.openMainWindow();
+                        }
+                    }
+                    else
+                    {
+                        MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+            }
         }
 
         #endregion        

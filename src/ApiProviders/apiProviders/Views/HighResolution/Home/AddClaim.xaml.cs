@@ -5,10 +5,8 @@ using SelsaVel.Models.Database;
 using SelsaVel.Models.Home;
 using SelsaVel.Sevices;
 using SelsaVel.SqlLiteDB;
-using SelsaVel.Views.HighResolution.Update;
 using MaterialDesignThemes.Wpf;
 using Newtonsoft.Json;
-using Rave;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -27,7 +25,6 @@ using System.Windows.Media.Imaging;
 using ToastNotifications;
 using ToastNotifications.Core;
 using ToastNotifications.Position;
-using static SelsaVel.Auxiliary.CommonHelper;
 
 namespace SelsaVel.Views.HighResolution.Home
 {

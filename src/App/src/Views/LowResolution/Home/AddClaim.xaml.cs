@@ -2,9 +2,7 @@ using SelsaVel.Auxiliary;
 using SelsaVel.Models.Accounts;
 using SelsaVel.Models.Database;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.Master;
 using SelsaVel.Sevices;
-using SelsaVel.Sevices.Class;
 using SelsaVel.SqlLiteDB;
 using MaterialDesignThemes.Wpf;
 using Newtonsoft.Json;
@@ -21,15 +19,10 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using ToastNotifications;
 using ToastNotifications.Core;
-using SelsaVel.Icd10;
 using System.Security.Cryptography;
 using System.Net.NetworkInformation;
 using System.Windows.Media.Animation;
-using SelsaVel.Sync;
-using SelsaVel.Helpers;
-using SelsaVel.Security;
 using FontAwesome.WPF;
-using SelsaVel.Views.Pages;
 
 namespace SelsaVel.Views.LowResolution.Home
 {
@@ -65,6 +58,9 @@ namespace SelsaVel.Views.LowResolution.Home
         CommonServices _commonService = new CommonServices();
 
         respInsuranceList _insuranceList = new respInsuranceList();
+        reqInsuranceList req1 = new reqInsuranceList();
+        reqGetPatientDataByMemberShipId req = new reqGetPatientDataByMemberShipId();
+        List<GetPatientDataByMemberShipId> res = new List<GetPatientDataByMemberShipId>();
         List<countries> _countries;
 
         bool isPatientInfoStored = false;
@@ -144,19 +140,6 @@ namespace SelsaVel.Views.LowResolution.Home
         private double angle = 90;
 
         #endregion
-
-        public AddClaim()
-        {
-            initailBinding();
-            gridProfile.Visibility = Visibility.Visible;
-            stackPanelMedicalInfo.Visibility = Visibility.Collapsed;
-            stackPanelVerifyPatientInfo.Visibility = Visibility.Collapsed;
-            stackPanelUploadPrescriptionInfo.Visibility = Visibility.Collapsed;
-            Globals._publicToken = "YOUR_API_TOKEN";
-            _token = "YOUR_API_TOKEN";
-            popupAddMedicine.IsOpen = true;
-            _isEdit = false;
-        }
 
         public AddClaim(string token , RespGetUserProfile respUser)
         {

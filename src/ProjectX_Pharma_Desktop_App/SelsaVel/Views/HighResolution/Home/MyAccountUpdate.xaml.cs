@@ -126,7 +126,7 @@ namespace SelsaVel.Views.HighResolution.Home
                         imgCr12.Source = _bitMapDoc;
                 }
 
-                else if (extension.ToLower() == ".excel")
+                else if (extension.ToLower() == ".excel" || extension.ToLower() == ".xls")
                 {
                     if (fieldName == "imgTaxCompilance")
                     {

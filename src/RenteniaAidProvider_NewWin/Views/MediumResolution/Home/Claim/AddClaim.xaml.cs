@@ -1,10 +1,7 @@
 using SelsaVel.Auxiliary.Enum;
-using SelsaVel.Models.Account;
 using SelsaVel.Models.Accounts;
 using SelsaVel.Models.Database;
 using SelsaVel.Models.Home;
-using SelsaVel.Services.Account;
-using SelsaVel.Services.Home;
 using System;
 using Newtonsoft.Json;
 using System.Collections.Generic;
@@ -12,7 +9,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Interactivity;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls.Primitives;
@@ -258,7 +254,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             {
                 if (!(txtAddDoctorPhoneNumber.Text.Trim().Length == _countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number))
                 {
-                    if (txtAddDoctorPhoneNumber.Text.Trim().Length == _countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number + 1 && txtAddDoctorPhoneNumber.Text.StartsWith('0'))
+                    if (txtAddDoctorPhoneNumber.Text.Trim().Length == _countries[cmbAddDoctorPhoneCode.SelectedIndex].digits_phone_number + 1 && txtAddDoctorPhoneNumber.Text.StartsWith("0"))
                     {
                         isError = false;
                         string txt = txtAddDoctorPhoneNumber.Text.Substring(1);
@@ -454,7 +450,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             {
                 if (!(txtAddClinicPhoneNumber.Text.Trim().Length == _countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number))
                 {
-                    if (txtAddClinicPhoneNumber.Text.Trim().Length == _countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number + 1 && txtAddClinicPhoneNumber.Text.StartsWith('0'))
+                    if (txtAddClinicPhoneNumber.Text.Trim().Length == _countries[cmbAddHospitalPhoneCode.SelectedIndex].digits_phone_number + 1 && txtAddClinicPhoneNumber.Text.StartsWith("0"))
                     {
                         isError = false;
                         string txt = txtAddClinicPhoneNumber.Text.Substring(1);
@@ -673,6 +669,154 @@ namespace SelsaVel.Views.MediumResolution.Home
             cmbSupplyingfrequency.IsEnabled = true;
             txtMedicineName.Text = string.Empty;
             txtDosage.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// The quantity to supply: the dosage, times the doses a day of the frequency, times the days of the duration.
+        /// </summary>
+        public void calculateQuentity()
+        {
+            try
+            {
+                int dosage = string.IsNullOrWhiteSpace(txtDosage.Text) ? 0 : Convert.ToInt32(txtDosage.Text);
+                int dosesADay = (int)Enum.Parse(typeof(EnumMedicineFrequncy), Convert.ToString(cmbFrequency.SelectedValue).Replace(" ", "_"));
+                int days = Convert.ToInt32(Convert.ToString(cmbDuration.SelectedValue).Split()[0]);
+                txtTotalMedicineQuantity.Text = Convert.ToString(Math.Abs(dosage * dosesADay * days));
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        public void btnAddMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            clearMedicinePopupFields();
+            isMedicineLocalId = 0;
+            lblMedicineHeader.Content = "Add Medicine";
+            lblError.Content = string.Empty;
+            stackPanelUpdateMedicineBtn.Visibility = Visibility.Collapsed;
+            popupAddMedicine.IsOpen = true;
+            txtMedicineName.Focus();
+            mainGrid.Opacity = 0.3;
+        }
+
+        private void btnEditMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                addMedicineIntoTable item = (addMedicineIntoTable)((Button)sender).DataContext;
+                clearMedicinePopupFields();
+                isMedicineLocalId = item.id;
+                _isMedicineSearch = true;
+                txtMedicineName.Text = item.name;
+                drugId = item.drug_id;
+                txtAddPrice.Text = item.price;
+                txtDosage.Text = item.dosage;
+                cmbFormulation.SelectedValue = item.formulation;
+                cmbFrequency.SelectedValue = item.frequency;
+                cmbDuration.SelectedValue = item.duration;
+                cmbFoodInstructions.SelectedValue = item.foodInstruction;
+                cmbSupplyingfrequency.SelectedValue = item.supplyingFrequency;
+                cmbRepetitioncycle.SelectedValue = item.repetitionCycle;
+                lastTotalQuantityValue = item.quantity;
+                txtTotalMedicineQuantity.Text = item.quantity;
+                lblMedicineHeader.Content = "Edit Medicine";
+                lblError.Content = string.Empty;
+                stackPanelUpdateMedicineBtn.Visibility = Visibility.Visible;
+                popupAddMedicine.IsOpen = true;
+                mainGrid.Opacity = 0.3;
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        private void btnAddMedicineToTable_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (string.IsNullOrWhiteSpace(drugId))
+                {
+                    lblError.Content = "Please select a medicine from the list.";
+                    return;
+                }
+                if (addMedicineGridDataInfo == null)
+                    addMedicineGridDataInfo = new List<addMedicineIntoTable>();
+                addMedicineIntoTable item = addMedicineGridDataInfo.FirstOrDefault(x => x.id == isMedicineLocalId);
+                if (item == null)
+                {
+                    item = new addMedicineIntoTable { id = addMedicineGridDataInfo.Count + 1 };
+                    addMedicineGridDataInfo.Add(item);
+                }
+                else if (item.drug_id != drugId)
+                {
+                    _removedDrugIds.Add(item.drug_id);
+                }
+                item.drug_id = drugId;
+                item.name = txtMedicineName.Text;
+                item.formulation = cmbFormulation.Text;
+                item.dosage = txtDosage.Text;
+                item.frequency = cmbFrequency.Text;
+                item.duration = cmbDuration.Text;
+                item.foodInstruction = cmbFoodInstructions.Text;
+                item.supplyingFrequency = cmbSupplyingfrequency.Text;
+                item.repetitionCycle = cmbRepetitioncycle.Text;
+                item.quantity = txtTotalMedicineQuantity.Text;
+                item.price = txtAddPrice.Text;
+                item.notes = "";
+                refreshMedicineList();
+                closePopup_click(sender, e);
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        private void btnDeleteMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                addMedicineIntoTable item = (addMedicineIntoTable)((Button)sender).DataContext;
+                if (MessageBox.Show(_customMsz.delete_confirmation, "Delete Confirmation", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
+                {
+                    addMedicineGridDataInfo.Remove(item);
+                    _removedDrugIds.Add(item.drug_id);
+                    for (int i = 0; i < addMedicineGridDataInfo.Count; i++)
+                        addMedicineGridDataInfo[i].id = i + 1;
+                    refreshMedicineList();
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Shows the medicines again after a change, with their total amount (price times quantity).
+        /// </summary>
+        private void refreshMedicineList()
+        {
+            listMedicine.ItemsSource = null;
+            listMedicine.ItemsSource = addMedicineGridDataInfo;
+            double total = 0;
+            foreach (addMedicineIntoTable medicine in addMedicineGridDataInfo)
+            {
+                double.TryParse(medicine.price, out double price);
+                double.TryParse(medicine.quantity, out double quantity);
+                total += price * quantity;
+            }
+            totalAmount.Content = "Total Amount : " + total.ToString("0.00");
+        }
+
+        private void btnCancelMedicine_Click(object sender, RoutedEventArgs e)
+        {
+            closePopup_click(sender, e);
+        }
+
+        private void closePopup_click(object sender, RoutedEventArgs e)
+        {
+            popupAddMedicine.IsOpen = false;
+            mainGrid.Opacity = 1;
         }
 
         public async Task<List<string>> getClaimFormImages() {

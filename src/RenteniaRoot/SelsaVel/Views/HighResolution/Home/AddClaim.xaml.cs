@@ -11,15 +11,11 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using FontAwesome.WPF;
 using SelsaVel.Auxiliary;
-using SelsaVel.Helper;
 using SelsaVel.Models;
 using SelsaVel.Models.Accounts;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.PatientPortal.Home;
 using SelsaVel.Sevices;
 using SelsaVel.SqlLiteDB;
-using SelsaVel.ViewModels.Accounts;
-using SelsaVel.Views.GeneralPages;
 using MaterialDesignThemes.Wpf;
 using Newtonsoft.Json;
 using ToastNotifications;
@@ -224,7 +220,7 @@ namespace SelsaVel.Views.HighResolution.Home
             {
                 if (!string.IsNullOrWhiteSpace(sendOTPRes.drafted_claim_id))
                 {
-                    string name = Convert.ToString(((Hyperlink)sender).Name);
+                    string name = Convert.ToString(((System.Windows.Documents.Hyperlink)sender).Name);
                     SelectUploadPatientImagesOptions(name);
                 }
                 else

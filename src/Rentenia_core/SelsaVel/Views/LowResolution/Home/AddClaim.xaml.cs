@@ -9,7 +9,6 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using SelsaVel.Models.Home;
-using SelsaVel.ViewModels;
 using Microsoft.Win32;
 using ToastNotifications.Messages;
 using ToastNotifications.Position;
@@ -17,14 +16,9 @@ using ToastNotifications.Lifetime;
 using ToastNotifications;
 using ToastNotifications.Core;
 using System.Text.RegularExpressions;
-using ToastNotifications.Lifetime.Clear;
-using SelsaVel.Models.Request;
 using System.Windows.Input.StylusPlugIns;
 using System.Net.Http;
 using System.ComponentModel.DataAnnotations.Schema;
-using SelsaVel.Models.Login;
-using SelsaVel.Models.ProfilePage;
-using Rave;
 
 namespace SelsaVel.Views.LowResolution.Home
 {
@@ -384,6 +378,7 @@ namespace SelsaVel.Views.LowResolution.Home
                   
                     //Proceed to select member
                     listBoxPatient.ItemsSource = resp.body;
+                    popupEmployer.IsOpen = true;
                     cbMemberConfirmation.Visibility = Visibility.Visible;
 
                 }
@@ -413,6 +408,22 @@ namespace SelsaVel.Views.LowResolution.Home
                 else
                     notifier.ShowError(_customMsz.no_data_found, options);
             }
+        }
+
+        private void MemberNo_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            // only what the user types is searched, not the number the page fills in
+            if (txtMembershipId.IsKeyboardFocused)
+                TASearchMemberNumber.TextChanged();
+        }
+
+        private void TASearchMemberNumber_Idled(object sender, EventArgs e)
+        {
+            Dispatcher.Invoke(() =>
+            {
+                if (txtMembershipId.Text.Trim().Length > 2)
+                    btnSearch_Click(sender, null);
+            });
         }
     }
 }

@@ -1,7 +1,6 @@
 using SelsaVel.Models.Home;
 using SelsaVel.Models.Home.DrugsFormulary;
 using SelsaVel.Sevices;
-using SelsaVel.Sevices.Globals;
 using SelsaVel.SqlLiteDB;
 using Microsoft.Win32;
 using System;

@@ -2,7 +2,6 @@ using SelsaVel.Models.Home;
 using SelsaVel.Models.Home.DrugsFormulary;
 using SelsaVel.Sevices;
 using SelsaVel.SqlLiteDB;
-using SelsaVel.TranslationFile;
 using SelsaVel.Views.LowResolution.Home;
 using Microsoft.Win32;
 using System;

@@ -1,18 +1,7 @@
-using SelsaVel.Common;
-using SelsaVel.Common.AvailityCommonCall;
-using SelsaVel.Controls;
-using SelsaVel.HelpClasses;
 using SelsaVel.Models;
-using SelsaVel.Models.Account;
-using SelsaVel.Models.Common;
-using SelsaVel.Models.ExceptionHandling;
 using SelsaVel.Models.Home;
-using SelsaVel.Models.Rentenia;
-using SelsaVel.Services;
+using SelsaVel.Auxiliary.Enum;
 using SelsaVel.SqlLiteDB;
-using SelsaVel.ViewModel;
-using SelsaVel.ViewModel.Home;
-using SelsaVel.Views.Common;
 using SelsaVel.Views.HighResolution.Home;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Win32;
@@ -185,6 +174,52 @@ namespace SelsaVel.Views.LowResolution.Home
             }
         }
 
+        private void txtICD10_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (!_isIDC10Search)
+                TASearchICD10.TextChanged();
+            else
+                _isIDC10Search = false;
+        }
+
+        private void TASearchICD10_Idled(object sender, EventArgs e)
+        {
+            Dispatcher.Invoke(() =>
+            {
+                SearchICD10();
+            });
+        }
+
+        private async void SearchICD10()
+        {
+            try
+            {
+                if (txtICD10.Text.Trim().Length > 2)
+                {
+                    reqIDC10List req = new reqIDC10List();
+                    req.token = _token;
+                    req.code = txtICD10.Text;
+                    req.insurance_company_id = _insuranceCompanyId;
+                    req.offset = 0;
+                    req.limit = 10;
+                    resIDC10List res = await _service.SearchICD10Service(req);
+                    if (res.message == _customMsz.authError)
+                    {
+                        MessageBox.Show(Convert.ToString(res.message), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                        _common.openMainWindow();
+                    }
+                    listBoxICD10.ItemsSource = res.body;
+                }
+                else
+                {
+                    listBoxICD10.ItemsSource = "";
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
         #endregion ICD10
 
         #region Search SmartCard
@@ -334,6 +369,29 @@ namespace SelsaVel.Views.LowResolution.Home
             btnSearchPatient.IsEnabled = true;
             mainGrid.Opacity = 1;
             backgroundWorker.Dispose();
+        }
+
+        private void txtSmartCardNumber_TextChanged(object sender, KeyEventArgs e)
+        {
+            try
+            {
+                // an LCT card is searched by the number typed; other smart cards are looked up first
+                if (!txtSmartCardNumber.IsReadOnly && !_insuranceList.body[cmbInsuranceCompany.SelectedIndex].name.ToLower().Contains("liaison"))
+                {
+                    txtSearchSmartCard.Text = txtSmartCardNumber.Text;
+                    popupSmartCard.IsOpen = true;
+                    txtSearchSmartCard.Focus();
+                    txtSearchSmartCard.CaretIndex = txtSearchSmartCard.Text.Length;
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+        private void btnSmartCardClosePopup_Click(object sender, RoutedEventArgs e)
+        {
+            popupSmartCard.IsOpen = false;
         }
 
         #endregion Search SmartCard

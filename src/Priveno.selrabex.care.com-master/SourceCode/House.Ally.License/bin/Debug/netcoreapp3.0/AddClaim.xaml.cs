@@ -16,16 +16,12 @@ namespace SelsaVel.Views.MediumResolution.Home
     using SelsaVel.Models.Accounts;
     using SelsaVel.Models.Database;
     using SelsaVel.Models.Home;
-    using SelsaVel.Models.Prescriptions;
-    using SelsaVel.Services;
     using SelsaVel.SqlLiteDB;
-    using SelsaVel.ViewModel;
     using Microsoft.Win32;
     using ToastNotifications.Core;
     using ToastNotifications.Lifetime;
     using ToastNotifications.Messages;
     using ToastNotifications.Position;
-    using Rave;
 
     public partial class AddClaim : Page
     {
@@ -174,6 +170,48 @@ namespace SelsaVel.Views.MediumResolution.Home
                 catch (Exception ex)
                 {
                 }
+            }
+        }
+
+        /************************************ Add prescription and claim form images *************************************/
+
+        private void imgUploadPrescription_Click(object sender, RoutedEventArgs e)
+        {
+            addDocumentImage(new[] { imgThumbPresExpression1, imgThumbPresExpression2, imgThumbPresExpression3, imgThumbPresExpression4, imgThumbPresExpression5 },
+                new[] { btnPress1, btnPress2, btnPress3, btnPress4, btnPress5 }, lbluploadPreErrorMessage);
+        }
+
+        private void imgUploadClaimForm_Click(object sender, RoutedEventArgs e)
+        {
+            addDocumentImage(new[] { imgThumbClaimExpression1, imgThumbClaimExpression2, imgThumbClaimExpression3, imgThumbClaimExpression4, imgThumbClaimExpression5 },
+                new[] { cancelTCEImg1, cancelTCEImg2, cancelTCEImg3, cancelTCEImg4, cancelTCEImg5 }, lbluploadclaimErrorMessage);
+        }
+
+        /// <summary>
+        /// Puts an image chosen from the computer into the first free thumbnail and shows its remove button.
+        /// </summary>
+        private void addDocumentImage(Image[] thumbs, Button[] cancelButtons, Label errorMessage)
+        {
+            try
+            {
+                errorMessage.Content = "";
+                int free = Array.FindIndex(thumbs, x => x.Source == null);
+                if (free == -1)
+                {
+                    errorMessage.Content = "You can add up to 5 images.";
+                    return;
+                }
+                var openFileDialog = new System.Windows.Forms.OpenFileDialog();
+                openFileDialog.Filter = "Image files (*.jpg)|*.jpg|All Files (*.*)|*.*";
+                openFileDialog.RestoreDirectory = true;
+                if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    thumbs[free].Source = new BitmapImage(new Uri(openFileDialog.FileName));
+                    cancelButtons[free].Visibility = Visibility.Visible;
+                }
+            }
+            catch (Exception ex)
+            {
             }
         }
 
@@ -498,6 +536,18 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
         }
 
+        /************************************ Save as template or submit the claim ***************************************/
+
+        private void saveClaimLocally_Click(object sender, RoutedEventArgs e)
+        {
+            saveClaim(1);
+        }
+
+        private void saveClaimOnLive_Click(object sender, RoutedEventArgs e)
+        {
+            saveClaim(2);
+        }
+
         public async void saveClaim(int type)
         {
             reqClaimUploadPrescription req = new reqClaimUploadPrescription();
@@ -764,6 +814,31 @@ namespace SelsaVel.Views.MediumResolution.Home
                 {
                 }
             }
+        }
+
+        /************************************ Sync the local medicine list ***************************************/
+
+        private async void sync_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                mainGrid.Opacity = 0.3;
+                loader.Visibility = Visibility.Visible;
+                resMedicineList res = await _dbServices.SyncDrugsList(_token, _resUserData.id);
+                if (string.IsNullOrWhiteSpace(res.message))
+                {
+                    notifier.ShowSuccess("Medicine list updated", options);
+                }
+                else if (res.message == _customMessages.authError)
+                {
+                    _common.openMainWindow();
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+            loader.Visibility = Visibility.Hidden;
+            mainGrid.Opacity = 1;
         }
     }
 }
