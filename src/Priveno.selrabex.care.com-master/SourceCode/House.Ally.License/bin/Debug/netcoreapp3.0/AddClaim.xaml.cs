@@ -201,12 +201,10 @@ namespace SelsaVel.Views.MediumResolution.Home
                     errorMessage.Content = "You can add up to 5 images.";
                     return;
                 }
-                var openFileDialog = new System.Windows.Forms.OpenFileDialog();
-                openFileDialog.Filter = "Image files (*.jpg)|*.jpg|All Files (*.*)|*.*";
-                openFileDialog.RestoreDirectory = true;
-                if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                BitmapImage image = _commonService.uploadImageFromLocal();
+                if (image.UriSource != null)
                 {
-                    thumbs[free].Source = new BitmapImage(new Uri(openFileDialog.FileName));
+                    thumbs[free].Source = image;
                     cancelButtons[free].Visibility = Visibility.Visible;
                 }
             }
