@@ -614,8 +614,8 @@ namespace SelsaVel.Views.HighResolution.Home
                     Dosage = 0;
                 else
                     Dosage = Convert.ToInt32(txtDosage.Text);
-                int frequency = cmbFrequency.SelectedIndex;
-                int duration = cmbDuration.SelectedIndex;
+                int frequency = cmbFrequency.SelectedIndex + 1;
+                int duration = cmbDuration.SelectedIndex + 1;
                 float price;
                 if (String.IsNullOrWhiteSpace(txtAddPrice.Text))
                     price = 0;

@@ -627,8 +627,8 @@ namespace SelsaVel.Views.MediumResolution.Home
                 else
                     dosageText = Convert.ToInt32(txtDosage.Text);
 
-                int freqInt = cmbFrequency.SelectedIndex;
-                int durationInt = cmbDuration.SelectedIndex;
+                int freqInt = cmbFrequency.SelectedIndex + 1;
+                int durationInt = cmbDuration.SelectedIndex + 1;
 
                 float txtPrice;
 
