@@ -60,10 +60,7 @@ namespace SelsaVel.Sevices
         public async Task<RespSignup> Signup(ReqSignup req, string token)
         {
             RespSignup responseObj = apiRequest.Send<RespSignup>(HttpMethod.Post, api.signupAPI, req, token, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
@@ -83,10 +80,7 @@ namespace SelsaVel.Sevices
         public async Task<resSetCity> UpdateCityService(reqSetCity req, string token, string countryCode)
         {
             resSetCity responseObj = apiRequest.Send<resSetCity>(HttpMethod.Put, api.setCityAPI, req, token, out string error, countryCode);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 

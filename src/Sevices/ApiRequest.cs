@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -68,6 +69,14 @@ namespace SelsaVel.Sevices
                     error = ex.Message;
             }
             return new T();
+        }
+
+        /// <summary>
+        /// The messages of an answer, or the error in their place.
+        /// </summary>
+        public static List<string> Messages(string error, List<string> messages)
+        {
+            return error != null ? new List<string> { error } : messages;
         }
     }
 }

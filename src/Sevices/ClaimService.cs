@@ -36,20 +36,14 @@ namespace SelsaVel.Sevices
         public async Task<respGetClaim> GetClaimData(reqGetClaim req)
         {
             respGetClaim responseObj = apiRequest.Send<respGetClaim>(HttpMethod.Post, api.getClaimDataAPI, req, req.token, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
         public async Task<resEditClaims> EditClaimService(int claimId, string token)
         {
             resEditClaims responseObj = apiRequest.Send<resEditClaims>(HttpMethod.Get, api.draftClaimAPI + claimId, null, token, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
@@ -109,40 +103,28 @@ namespace SelsaVel.Sevices
         public async Task<ResGetPatientImages> GetPatientImagesService(ReqGetPatientImages req)
         {
             ResGetPatientImages responseObj = apiRequest.Send<ResGetPatientImages>(HttpMethod.Post, api.patientImagesAPI, req, Globals._publicToken, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
         public async Task<resUploadUserImages> UploadUserImage(reqUploadUserImages req)
         {
             resUploadUserImages responseObj = apiRequest.Send<resUploadUserImages>(HttpMethod.Put, api.patientImagesAPI, req, Globals._publicToken, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
         public async Task<ResSentNotificationToMobile> SentNotificationForImageService(ReqSentNotificationToMobile req)
         {
             ResSentNotificationToMobile responseObj = apiRequest.Send<ResSentNotificationToMobile>(HttpMethod.Post, api.notifyPatientImageAPI, req, Globals._publicToken, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
         public async Task<resVerifyPhoneNumber> VerifyPhoneNumber(reqVerifyPhoneNumber req)
         {
             resVerifyPhoneNumber responseObj = apiRequest.Send<resVerifyPhoneNumber>(HttpMethod.Post, api.verifyPatientPhoneAPI, req, req.token, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
@@ -158,40 +140,28 @@ namespace SelsaVel.Sevices
         public async Task<ResAddClaimAtPatientInfo> AddPharmacyClaimApiServiceAtPatientInfo(reqAddClaimAtPatientInfo req)
         {
             ResAddClaimAtPatientInfo responseObj = apiRequest.Send<ResAddClaimAtPatientInfo>(HttpMethod.Post, api.addClaimPatientInfoAPI, req, Globals._publicToken, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
         public async Task<ResAddMedicinesWithDB> AddPharmacyClaimApiService(reqAddClaimSendOtp req, string draftedClaimId)
         {
             ResAddMedicinesWithDB responseObj = apiRequest.Send<ResAddMedicinesWithDB>(HttpMethod.Put, api.addClaimMedicinesAPI + draftedClaimId, req, Globals._publicToken, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
         public async Task<resClaimVerifyOtp> VerifyClaimApiService(reqClaimVerifyOtp req, string token, string draftedId)
         {
             resClaimVerifyOtp responseObj = apiRequest.Send<resClaimVerifyOtp>(HttpMethod.Post, api.verifyClaimOtpAPI + draftedId, req, token, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
         public async Task<resClaimUploadPrescription> uploadPrescriptionApiService(reqClaimUploadPrescription req, string token)
         {
             resClaimUploadPrescription responseObj = apiRequest.Send<resClaimUploadPrescription>(HttpMethod.Post, api.uploadPrescriptionAPI, req, token, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
 
@@ -250,10 +220,7 @@ namespace SelsaVel.Sevices
         public async Task<resSearchMedicine> searchMedicineAPI(reqSearchMedicine req)
         {
             resSearchMedicine responseObj = apiRequest.Send<resSearchMedicine>(HttpMethod.Post, api.searchMedicineAPI, req, Globals._publicToken, out string error);
-            if (error != null)
-            {
-                responseObj.messages = new List<string> { error };
-            }
+            responseObj.messages = ApiRequest.Messages(error, responseObj.messages);
             return responseObj;
         }
         #endregion
