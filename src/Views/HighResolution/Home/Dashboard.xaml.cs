@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -37,7 +38,7 @@ namespace SelsaVel.Views.HighResolution.Home
 		{
 			try
 			{
-				HomeWindow h = new HomeWindow();
+				HomeWindow h = Application.Current.Windows.OfType<HomeWindow>().First();
 				h.mainFrameHome.HorizontalAlignment = HorizontalAlignment.Left;
 				_isClose = isClose;
 				InitializeComponent();
@@ -190,7 +191,7 @@ namespace SelsaVel.Views.HighResolution.Home
 			try
 			{
 				if (_isClose == 1)
-					Application.Current.MainWindow.Close();
+					Application.Current.MainWindow?.Close();
 				_common.closeMainWindow();
 				try
 				{

@@ -4,6 +4,7 @@ using SelsaVel.Sevices;
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using System.Windows;
@@ -37,7 +38,7 @@ namespace SelsaVel.Views.LowResolution.Home
         {
             try
             {
-                HomeWindow homewindow = new HomeWindow();
+                HomeWindow homewindow = Application.Current.Windows.OfType<HomeWindow>().First();
                 homewindow.mainFrameHome.HorizontalAlignment = HorizontalAlignment.Left;
                 _isClose = isClose;
                 InitializeComponent();
@@ -186,7 +187,7 @@ namespace SelsaVel.Views.LowResolution.Home
             try
             {
                 if(_isClose==1)
-                Application.Current.MainWindow.Close();
+                Application.Current.MainWindow?.Close();
                 _common.closeMainWindow();
                 try
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Configuration;
 using System.Windows;
 using System.Windows.Controls;
@@ -48,7 +49,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             try
             {
 
-                HomeWindow obj = new HomeWindow();
+                HomeWindow obj = Application.Current.Windows.OfType<HomeWindow>().First();
                 obj.mainFrameHome.HorizontalAlignment = HorizontalAlignment.Left;
                 _isClose = isClose;
                 InitializeComponent();
@@ -272,7 +273,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             try
             {
 
-                if (this._isClose == 1) Application.Current.MainWindow.Close();
+                if (this._isClose == 1) Application.Current.MainWindow?.Close();
                 this._common.closeMainWindow();
 
 
