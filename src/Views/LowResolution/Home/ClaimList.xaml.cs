@@ -299,7 +299,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 mainGrid.Opacity = 0.3;
                 loader.Visibility = Visibility.Visible;
                 Application.Current.Dispatcher.Invoke(delegate { }, System.Windows.Threading.DispatcherPriority.ContextIdle);
-                NavigationService.Navigate(new AddClaim(_token, respUser));
+                NavigationService.Navigate(Activator.CreateInstance(window.FindPage("Home.AddClaim"), _token, respUser));
                 mainGrid.Opacity = 1;
                 loader.Visibility = Visibility.Collapsed;
             }
@@ -374,7 +374,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 int draftedId = Convert.ToInt32(((Button)sender).Tag);
                 Application.Current.Dispatcher.Invoke(delegate { }, System.Windows.Threading.DispatcherPriority.ContextIdle);
                 resEditClaims res = await _service.EditClaimService(draftedId, _token);
-                NavigationService.Navigate(new AddClaim(_token, res, respUser, "1", draftedId));
+                NavigationService.Navigate(Activator.CreateInstance(window.FindPage("Home.AddClaim"), _token, res, respUser, "1", draftedId));
                 mainGrid.Opacity = 1;
                 loader.Visibility = Visibility.Collapsed;
             }
@@ -1138,7 +1138,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 Application.Current.Dispatcher.Invoke(delegate { }, System.Windows.Threading.DispatcherPriority.ContextIdle);
                 ClaimListBody data = (ClaimListBody)draftedListClaim.SelectedItem;
                 String id = Convert.ToString(data.id);
-                NavigationService.Navigate(new ViewClaim(_token, respUser, tabIndex, id));
+                NavigationService.Navigate(Activator.CreateInstance(window.FindPage("Home.ViewClaim"), _token, respUser, tabIndex, id));
                 mainGrid.Opacity = 1;
                 loader.Visibility = Visibility.Collapsed;
             }
@@ -1161,7 +1161,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 Application.Current.Dispatcher.Invoke(delegate { }, System.Windows.Threading.DispatcherPriority.ContextIdle);
                 ClaimListBody data = (ClaimListBody)listClaim.SelectedItem;
                 String id = Convert.ToString(data.id);
-                NavigationService.Navigate(new ViewClaim(_token, respUser, tabIndex, id));
+                NavigationService.Navigate(Activator.CreateInstance(window.FindPage("Home.ViewClaim"), _token, respUser, tabIndex, id));
                 mainGrid.Opacity = 1;
                 loader.Visibility = Visibility.Collapsed;
             }

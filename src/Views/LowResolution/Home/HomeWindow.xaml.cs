@@ -67,7 +67,7 @@ namespace SelsaVel.Views.LowResolution.Home
         /// <summary>
         /// The page type of this window's resolution, or else the Low one: e.g. "Home.ClaimList".
         /// </summary>
-        private Type FindPage(string page)
+        internal Type FindPage(string page)
         {
             string resolution = GetType().Namespace.Split('.')[2];
             return Type.GetType("SelsaVel.Views." + resolution + "." + page) ?? Type.GetType("SelsaVel.Views.LowResolution." + page);
