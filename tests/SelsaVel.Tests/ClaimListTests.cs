@@ -76,6 +76,7 @@ namespace SelsaVel.Tests
             Assert.Equal(("Alice Njeri", "I10", "2"), (claim.user_name, claim.icd10_code, claim.insurance_company_id));
             Assert.False(string.IsNullOrEmpty(claim.doctor_name));
             Assert.Equal(new[] { "D0010", "D0009" }, claim.medicine_information.Select(medicine => medicine.drug_id));
+            Assert.Equal("540", claim.medicine_information[0].total_price);
             Assert.NotEmpty(claim.documents.prescription);
         }
 

@@ -119,6 +119,9 @@ namespace SelsaVel.Models.Home
         public string repetition_cycle { get; set; }
 
         public string drugs_availability { get; set; }
+
+        /// <summary>The row's total in the claim views: price × quantity.</summary>
+        public string total_price => Convert.ToString(Convert.ToDouble(price) * Convert.ToDouble(quantity));
     }
 
 

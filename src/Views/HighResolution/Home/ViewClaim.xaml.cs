@@ -355,8 +355,8 @@ namespace SelsaVel.Views.HighResolution.Home
                             if (_claimType != 2)
                             {
                                 GridView gv = listMedicine.View as GridView;
-                                gv.Columns.RemoveAt(8);
-                                gv.Columns.RemoveAt(7);
+                                gv.Columns.RemoveAt(9);
+                                gv.Columns.RemoveAt(6);
                             }
                             List<MedicineDetails> lst = new List<MedicineDetails>();
                             lst = res.medicine_information;
