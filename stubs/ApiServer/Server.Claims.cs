@@ -59,7 +59,7 @@ namespace ApiServer
         JObject PatientRow(JObject p)
         {
             var r = J.Pick(p, "user_id", "entity_id", "beneficiary_name", "dob", "phone", "sex", "policy_holder_name", "principle_phone",
-                "ent_dep_parent_on_policy", "is_principle", "employee_number", "smart_card_number", "employer_name",
+                "ent_dep_parent_on_policy", "is_principle", "employee_number", "employer_name",
                 "insurance_company_id", "insurance_company_name");
             var img = ImagesOf(J.S(p, "entity_id"), J.I(p, "insurance_company_id"));
             r["photo_id_number_frontend"] = img["photo_id_number_frontend"];
@@ -101,7 +101,8 @@ namespace ApiServer
             var search = J.S(c.Body, "search")?.Trim();
             bool bySmartCard = J.S(c.Body, "is_search_by_smartcard") == "1";
             var rows = J.Empty(search) ? Enumerable.Empty<JObject>() : PatientsOf(J.I(c.Body, "insurance_company_id"))
-                .Where(p => J.Same(J.S(p, bySmartCard ? "smart_card_number" : "employee_number"), search));
+                .Where(p => bySmartCard ? J.Same(J.S(p, "employee_number"), search)
+                    : J.Same(J.S(p, "entity_id"), search) || J.Same(J.S(p, "ent_dep_parent_on_policy"), search));
             return new JObject { ["body"] = new JArray(rows.Select(PatientRow)) };
         }
 
@@ -110,20 +111,10 @@ namespace ApiServer
             var search = J.S(c.Body, "search")?.Trim();
             var provider = WebUtility.UrlDecode(J.S(c.Body, "smartcard_provider_name") ?? "").Trim();
             var rows = J.Empty(search) ? Enumerable.Empty<JObject>() : PatientsOf(J.I(c.Body, "insurance_company_id"))
-                .Where(p => !J.Empty(J.S(p, "smart_card_number"))
-                            && (J.Has(J.S(p, "smart_card_number"), search) || J.Has(J.S(p, "beneficiary_name"), search))
+                .Where(p => !J.Empty(J.S(p, "employee_number"))
+                            && (J.Has(J.S(p, "employee_number"), search) || J.Has(J.S(p, "beneficiary_name"), search))
                             && (provider.Length == 0 || J.Has(J.S(p, "employer_name"), provider)));
-            // The client shows employee_number of these rows and searches with it as the smart card number.
-            return new JObject
-            {
-                ["body"] = new JArray(rows.Select(p =>
-                {
-                    var r = PatientRow(p);
-                    r["member_number"] = r["employee_number"];
-                    r["employee_number"] = r["smart_card_number"];
-                    return r;
-                }))
-            };
+            return new JObject { ["body"] = new JArray(rows.Select(PatientRow)) };
         }
 
         JToken GetPatientImages(Call c)
@@ -233,7 +224,7 @@ namespace ApiServer
                 user_id = patient != null ? J.S(patient, "user_id") : J.S(b, "user_id"),
                 patient_name = name.Trim(), gender = Or(J.S(b, "gender"), J.S(patient, "sex")), dob = Or(J.S(b, "dob"), J.S(patient, "dob")),
                 phone_code = phone.Substring(0, 3), phone_number = phone.Substring(3), is_search_by_smartcard = smart ? "1" : "0",
-                employee_number = Or(J.S(b, "employee_number"), J.S(patient, smart ? "smart_card_number" : "employee_number")),
+                employee_number = Or(J.S(b, "employee_number"), smart ? J.S(patient, "employee_number") : null),
                 claim_date = date
             };
             store.Claims.Add(claim);

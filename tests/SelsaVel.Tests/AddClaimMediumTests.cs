@@ -38,7 +38,7 @@ namespace SelsaVel.Tests
 
             // the search button with the card picked
             GetPatientDataByMemberShipId patient = Assert.Single(service.GetPatientDataByMemberShipId(Search(2, "SC-UAP-7002", "1")).Result.body);
-            Assert.Equal(("9004", "Brian Njeri", "Alice Njeri"), (patient.entity_id, patient.beneficiary_name, patient.policy_holder_name));
+            Assert.Equal(("UAP-2001-01", "Brian Njeri", "Alice Njeri"), (patient.entity_id, patient.beneficiary_name, patient.policy_holder_name));
         }
 
         [Fact]
@@ -48,7 +48,7 @@ namespace SelsaVel.Tests
             List<GetPatientDataByMemberShipId> found = service.GetPatientDataByMemberShipId(Search(1, "LCT-1001", "0")).Result.body;
             Assert.Equal(2, found.Count);
             GetPatientDataByMemberShipId dependant = found.Single(patient => patient.is_principle == "false");
-            Assert.Equal(("9002", "", "9001"), (dependant.entity_id, dependant.user_id, dependant.ent_dep_parent_on_policy));
+            Assert.Equal(("LCT-1001-01", "", "LCT-1001"), (dependant.entity_id, dependant.user_id, dependant.ent_dep_parent_on_policy));
 
             // listBoxInsuranceData_SelectionChanged: without a user id the card comes by the entity
             reqInsuranceList req1 = new reqInsuranceList { token = Globals._publicToken, user_Id = dependant.user_id, entity_id = dependant.entity_id };

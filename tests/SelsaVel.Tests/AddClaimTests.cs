@@ -52,7 +52,7 @@ namespace SelsaVel.Tests
         /// </summary>
         private ResAddMedicinesWithDB SaveMedicine(string draftId, string doctorId, string drugId, string price, string removedDrugId = null)
         {
-            reqDrugsSave drug = new reqDrugsSave { type = "1", drug_id = drugId, drug_name = drugId, dosage = "1", price = price, pharmacy_quantity = "10", duration = "5", form = "1", food_instruction = "2", frequency = "2", supplying_frequency = "0", repetition_cycle = "One time" };
+            reqDrugsSave drug = new reqDrugsSave { type = "1", drug_id = drugId, drug_name = drugId, dosage = "1", price = price, pharmacy_quantity = "10", duration = "5", form = "1", food_instruction = "2", frequency = "2", supplying_frequency = "One time", repetition_cycle = "0" };
             return service.AddPharmacyClaimApiService(new reqAddClaimSendOtp
             {
                 amount = "0100.00", doctor_id = doctorId, private_practice = "False", hospital_id = "1", os_type = "3", primary_diagnosis_icd10_code = "B54", icd10_code = "B54",
@@ -83,13 +83,13 @@ namespace SelsaVel.Tests
         [Fact]
         public void A_claim_goes_from_patient_search_through_medicines_otp_and_documents_to_submitted_and_listed()
         {
-            respInsuranceDetailCard card = service.GetInsuranceForCard(new reqInsuranceList { token = Globals._publicToken, user_Id = "504", entity_id = "9005" }, "patient_insurance_company_md").Result;
+            respInsuranceDetailCard card = service.GetInsuranceForCard(new reqInsuranceList { token = Globals._publicToken, user_Id = "504", entity_id = "JUB-3001" }, "patient_insurance_company_md").Result;
             Assert.Equal("1", card.body.Single(insurer => insurer.id == 3).policy_status);
             string draftId = SavePatient(3, "JUB-3001");
 
             string memberCard = Upload("patients");
-            service.UploadUserImage(new reqUploadUserImages { user_id = "504", entity_id = "9005", insurance_company_id = "3", insurance_company_member_card = memberCard, insurance_company_selfie = "", photo_id_number_frontend = "", photo_id_number_backend = "" }).Wait();
-            Assert.Equal(memberCard, service.GetPatientImagesService(new ReqGetPatientImages { user_id = "504", entity_id = "9005", insurance_company_id = "3" }).Result.body.insurance_company_member_card);
+            service.UploadUserImage(new reqUploadUserImages { user_id = "504", entity_id = "JUB-3001", insurance_company_id = "3", insurance_company_member_card = memberCard, insurance_company_selfie = "", photo_id_number_frontend = "", photo_id_number_backend = "" }).Wait();
+            Assert.Equal(memberCard, service.GetPatientImagesService(new ReqGetPatientImages { user_id = "504", entity_id = "JUB-3001", insurance_company_id = "3" }).Result.body.insurance_company_member_card);
             Assert.Equal("Notification sent successfully", service.SentNotificationForImageService(new ReqSentNotificationToMobile { claim_id = draftId, image_type = "insurance_company_selfie" }).Result.messages[0]);
 
             Assert.Equal("1", service.SearchProgressiveDoctorService(new reqDoctorHospitalSearchList { token = Globals._publicToken, search = "Jane" }).Result.body.Single().id);

@@ -249,7 +249,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     addMedicineIntoTable m1 = new addMedicineIntoTable();
                     m1.dosage = item.dosage;
                     m1.drug_id = item.drug_id;
-                    m1.duration = item.duration;
+                    m1.duration = item.duration + (item.duration == "1" ? " day" : " days");
                     m1.foodInstruction = instruction;
                     m1.formulation = formStr;
                     m1.frequency = frequency;

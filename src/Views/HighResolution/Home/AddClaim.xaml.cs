@@ -258,7 +258,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     addMedicineIntoTable medObj = new addMedicineIntoTable();
                     medObj.dosage = obj.dosage;
                     medObj.drug_id = obj.drug_id;
-                    medObj.duration = obj.duration;
+                    medObj.duration = obj.duration + (obj.duration == "1" ? " day" : " days");
                     medObj.foodInstruction = foodintakeFinalName;
                     medObj.formulation = formulationFinalName;
                     medObj.frequency = frequencyFinalName;

@@ -351,12 +351,12 @@ namespace SelsaVel.Views.MediumResolution.Home
                 else if (name == "hyperImgUploadId3")
                 {
                     imgId3.Source = bitmapDefault;
-                    sentNotificationForImage("photo_id_number_backend");
+                    sentNotificationForImage("photo_id_number_frontend");
                 }
                 else if (name == "hyperImgUploadId4")
                 {
                     imgId4.Source = bitmapDefault;
-                    sentNotificationForImage("photo_id_number_frontend");
+                    sentNotificationForImage("photo_id_number_backend");
                 }
             }
             catch (Exception ex)

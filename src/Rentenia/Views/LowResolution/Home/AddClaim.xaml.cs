@@ -349,7 +349,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     var result1 = (int)Enum.Parse(typeof(EnumMedicineFoodInstructions), _foodInstruction);
                     var _frequency = listChecker[i].frequency.Replace(" ", "_");
                     var result2 = (int)Enum.Parse(typeof(EnumMedicineFrequncy), _frequency);
-                    var sup_fre_code = listChecker[i].supplyingFrequency;
+                    var sup_fre_code = listChecker[i].repetitionCycle;
                     var sup_fre_id = "0";
                     if (sup_fre_code == "2 weeks")
                         sup_fre_id = "14";
@@ -371,8 +371,8 @@ namespace SelsaVel.Views.LowResolution.Home
                         dosage = listChecker[i].dosage,
                         price = listChecker[i].price,
                         pharmacy_quantity = listChecker[i].quantity,
-                        supplying_frequency = sup_fre_id,
-                        repetition_cycle = listChecker[i].repetitionCycle
+                        supplying_frequency = listChecker[i].supplyingFrequency,
+                        repetition_cycle = sup_fre_id
                     };
                     list.Add(reqClaim);
                 }
@@ -513,6 +513,7 @@ namespace SelsaVel.Views.LowResolution.Home
         }
         private void btnClearMedicine_Click(object sender, EventArgs e)
         {
+            clearMedicinePopupFields();
         }
         private void TASearchMedicine_Idled(object sender, EventArgs e)
         {

@@ -428,7 +428,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     int foodInstruction = (int)Enum.Parse(typeof(EnumMedicineFoodInstructions), foodInc);
                     var freque = medicine[i].frequency.Replace(" ", "_");
                     int frequency = (int)Enum.Parse(typeof(EnumMedicineFrequncy), freque);
-                    var suppliedFrequnec = medicine[i].supplyingFrequency;
+                    var suppliedFrequnec = medicine[i].repetitionCycle;
                     string suppliedFrequency = "0";
                     if (suppliedFrequnec == "2 weeks")
                         suppliedFrequency = "14";
@@ -451,8 +451,8 @@ namespace SelsaVel.Views.HighResolution.Home
                         dosage = medicine[i].dosage,
                         price = medicine[i].price,
                         pharmacy_quantity = medicine[i].quantity,
-                        supplying_frequency = suppliedFrequency,
-                        repetition_cycle = medicine[i].repetitionCycle
+                        supplying_frequency = medicine[i].supplyingFrequency,
+                        repetition_cycle = suppliedFrequency
                     };
                     workerDataList.Add(reqDrugsSave);
                 }
@@ -618,6 +618,7 @@ namespace SelsaVel.Views.HighResolution.Home
         #region Medicine section
         private void btnClearMedicine_Click(object sender, EventArgs e)
         {
+            clearMedicinePopupFields();
         }
 
         /// <summary>

@@ -398,7 +398,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     var frequency = res[i].frequency.Replace(" ", "_");
                     var frequencyID = (int)Enum.Parse(typeof(EnumMedicineFrequncy), frequency);
 
-                    var supplyFrequency = res[i].supplyingFrequency;
+                    var supplyFrequency = res[i].repetitionCycle;
                     var supplyFrequencyID = "0";
                     if (supplyFrequency == "2 weeks")
                     {
@@ -429,8 +429,8 @@ namespace SelsaVel.Views.MediumResolution.Home
                         dosage = res[i].dosage,
                         price = res[i].price,
                         pharmacy_quantity = res[i].quantity,
-                        supplying_frequency = supplyFrequencyID,
-                        repetition_cycle = res[i].repetitionCycle
+                        supplying_frequency = res[i].supplyingFrequency,
+                        repetition_cycle = supplyFrequencyID
                     };
                     list.Add(medicine);
                 }
@@ -570,6 +570,7 @@ namespace SelsaVel.Views.MediumResolution.Home
 
         private void btnClearMedicine_Click(object sender, EventArgs e)
         {
+            clearMedicinePopupFields();
         }
 
         private void TASearchMedicine_Idled(object sender, EventArgs e)

@@ -248,7 +248,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     addMedicineIntoTable item = new addMedicineIntoTable();
                     item.dosage = mi.dosage;
                     item.drug_id = mi.drug_id;
-                    item.duration = mi.duration;
+                    item.duration = mi.duration + (mi.duration == "1" ? " day" : " days");
                     item.foodInstruction = instName2;
                     item.formulation = formName2;
                     item.frequency = frqName2;
