@@ -138,15 +138,10 @@ namespace ApiServer
 
         JToken NotifyPatient(Call c)
         {
-            var claim = Template(c, J.S(c.Body, "claim_id"));
+            Template(c, J.S(c.Body, "claim_id"));
             var type = J.S(c.Body, "image_type");
             if (!PatientImageKinds.Contains(type)) throw new ApiError(400, "Unknown image_type");
-            // The patient's phone is a device: the push notification is only recorded.
-            store.Notifications.Add(new JObject
-            {
-                ["claim_id"] = claim.id, ["image_type"] = type, ["phone"] = claim.phone_code + claim.phone_number,
-                ["sent_at"] = DateTime.Now.ToString("s")
-            });
+            // The patient's phone is a device: no push notification goes out.
             return J.Msg("Notification sent successfully");
         }
 

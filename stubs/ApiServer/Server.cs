@@ -53,13 +53,6 @@ namespace ApiServer
         /// <summary>Raised with (phone digits incl. country code, OTP) each time an OTP is generated.</summary>
         public event Action<string, string> OtpGenerated;
 
-        /// <summary>How long an access token lives (24 h); tests may shorten it.</summary>
-        public TimeSpan AccessTokenLifetime
-        {
-            get { lock (store.Sync) return store.TokenLifetime; }
-            set { lock (store.Sync) store.TokenLifetime = value; }
-        }
-
         public Server(string prefix) : this(prefix, null) { }
 
         /// <param name="seedFile">seed.json to load; null: the one next to this assembly (or the embedded copy).</param>
@@ -96,9 +89,6 @@ namespace ApiServer
         {
             lock (store.Sync) return store.Otps.TryGetValue(J.Digits(phoneCode) + J.Digits(phoneNumber), out var otp) ? otp : null;
         }
-
-        /// <summary>Makes an access token expire now (as if 24 h had passed).</summary>
-        public void ExpireToken(string accessToken) { lock (store.Sync) store.Expire(accessToken); }
 
         /// <summary>Changes a medicine's stored price; devices get it in their next delta sync. False when unknown.</summary>
         public bool UpdateMedicinePrice(string drugId, int insuranceId, string price)

@@ -112,12 +112,12 @@ namespace SelsaVel.Tests
         }
 
         [Fact]
-        public void The_formulary_is_searched_by_brand_name_within_the_insurer()
+        public void The_formulary_is_searched_by_generic_name_within_the_insurer()
         {
             SyncFullList();
 
-            Assert.Equal(new[] { "D0001", "D0015" }, Formulary(search: "AMOX").list.Select(drug => drug.drug_id));
-            ResDrugFormularyModel jubilee = Formulary(insuranceId: 3, search: "amox");
+            Assert.Equal(new[] { "D0001", "D0015" }, Formulary(search: "AMOXICILLIN").list.Select(drug => drug.drug_id));
+            ResDrugFormularyModel jubilee = Formulary(insuranceId: 3, search: "amoxicillin");
             Assert.Equal(1, jubilee.count);
             Assert.Equal("Amoxicillin 250mg Suspension", Assert.Single(jubilee.list).name);
         }

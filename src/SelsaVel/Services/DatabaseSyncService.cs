@@ -101,7 +101,9 @@ namespace SelsaVel.Sevices
             {
                 wantFullList = db.Drugs.Any(drg => drg.user_id == userId) ? 0 : 1;
             }
-            resMedicineList list = await GetDrugsListFromLiveDB(new reqMedicineList { device_id = new CommonServices().GetMACAddress(), want_full_list = wantFullList, token = token });
+            CommonServices commonServices = new CommonServices();
+            commonServices.checkAndSetToken();
+            resMedicineList list = await GetDrugsListFromLiveDB(new reqMedicineList { device_id = commonServices.GetMACAddress(), want_full_list = wantFullList, token = Globals._publicToken });
             SaveDrugsList(list, userId);
             return list;
         }

@@ -59,7 +59,7 @@ namespace SelsaVel.Sevices
                     }
                     else
                     {
-                        var selectedList = dBContext.Drugs.Where(drg => drg.user_id == Globals._user_id && (drg.brand_name.ToLower().Contains(req.search.ToLower()) && ids.Contains(drg.insurance_company_id)
+                        var selectedList = dBContext.Drugs.Where(drg => drg.user_id == Globals._user_id && (ids.Contains(drg.insurance_company_id)
                         && (drg.dosage_units.ToLower().Contains(req.search.ToLower())
                         || drg.manufacturer_company.ToLower().Contains(req.search.ToLower())
                         || drg.local_agent.ToLower().Contains(req.search.ToLower())
@@ -69,7 +69,7 @@ namespace SelsaVel.Sevices
                         .Skip(req.limit * req.offset)
                         .Take(req.limit);
                         lst = selectedList.ToList();
-                        count = dBContext.Drugs.Where(drg => drg.user_id == Globals._user_id && (drg.brand_name.ToLower().Contains(req.search.ToLower()) && ids.Contains(drg.insurance_company_id) && (drg.dosage_units.ToLower().Contains(req.search.ToLower())
+                        count = dBContext.Drugs.Where(drg => drg.user_id == Globals._user_id && (ids.Contains(drg.insurance_company_id) && (drg.dosage_units.ToLower().Contains(req.search.ToLower())
                         || drg.manufacturer_company.ToLower().Contains(req.search.ToLower())
                         || drg.local_agent.ToLower().Contains(req.search.ToLower())
                         || drg.brand_name.ToLower().Contains(req.search.ToLower())

@@ -19,6 +19,7 @@ namespace SelsaVel.Views.LowResolution.Account
             data = bindCmbTime();
             lb.ItemsSource = data;
             lb.DataContext = data;
+            TextSearchFilter(lb.Items, txt);
         }
         private void lbTodoList_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
@@ -59,7 +60,7 @@ namespace SelsaVel.Views.LowResolution.Account
             listTime.Add("09:00 AM");
             listTime.Add("10:00 AM");
             listTime.Add("11:00 AM");
-            listTime.Add("12:00 AM");
+            listTime.Add("12:00 PM");
             listTime.Add("01:00 PM");
             listTime.Add("02:00 PM");
             listTime.Add("03:00 PM");
@@ -71,7 +72,7 @@ namespace SelsaVel.Views.LowResolution.Account
             listTime.Add("09:00 PM");
             listTime.Add("10:00 PM");
             listTime.Add("11:00 PM");
-            listTime.Add("12:00 PM");
+            listTime.Add("12:00 AM");
             return listTime;
         }
     }

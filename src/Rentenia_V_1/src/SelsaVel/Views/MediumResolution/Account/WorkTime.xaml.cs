@@ -21,6 +21,7 @@ namespace SelsaVel.Views.MediumResolution.Account
             data = bindCmbTime();
             lb.ItemsSource = data;
             lb.DataContext = data;
+            TextSearchFilter(lb.Items, txt);
         }
         private void lbTodoList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -63,7 +64,7 @@ namespace SelsaVel.Views.MediumResolution.Account
             lstTime.Add("09:00 AM");
             lstTime.Add("10:00 AM");
             lstTime.Add("11:00 AM");
-            lstTime.Add("12:00 AM");
+            lstTime.Add("12:00 PM");
             lstTime.Add("01:00 PM");
             lstTime.Add("02:00 PM");
             lstTime.Add("03:00 PM");
@@ -75,7 +76,7 @@ namespace SelsaVel.Views.MediumResolution.Account
             lstTime.Add("09:00 PM");
             lstTime.Add("10:00 PM");
             lstTime.Add("11:00 PM");
-            lstTime.Add("12:00 PM");
+            lstTime.Add("12:00 AM");
             return lstTime;
         }
     }
