@@ -290,7 +290,7 @@ namespace SelsaVel.Views.HighResolution.Home
                             mainGrid.Opacity = 1;
                             txtDoctorName.Text = txtDoctorFirstName.Text + " " + txtDoctorLastName.Text;
                             txtDoctorPhoneCode.Content = _countries[cmbAddDoctorPhoneCode.SelectedIndex].phone_country_code;
-                            txtDoctorPhoneNumber.Content = txtAddDoctorPhoneNumber.Text.Replace("0", "");
+                            txtDoctorPhoneNumber.Content = txtAddDoctorPhoneNumber.Text.TrimStart('0');
                             _doctorId = res.body.id;
                         }
                         else
