@@ -598,14 +598,14 @@ namespace SelsaVel.Views.MediumResolution.Home
                     req.submit_type = 2;
                     req.type_id = type_id;
                 }), System.Windows.Threading.DispatcherPriority.Background);
-                Dispatcher.Invoke((Action)(async () =>
+                Dispatcher.Invoke((Func<Task>)(async () =>
                 {
                     req.claim_arr = await getClaimFormImages();
-                }), System.Windows.Threading.DispatcherPriority.Background);
-                Dispatcher.Invoke((Action)(async () =>
+                }), System.Windows.Threading.DispatcherPriority.Background).Wait();
+                Dispatcher.Invoke((Func<Task>)(async () =>
                 {
                     req.prescription_arr = await getPrescriptionImages();
-                }), System.Windows.Threading.DispatcherPriority.Background);
+                }), System.Windows.Threading.DispatcherPriority.Background).Wait();
                 Dispatcher.Invoke((Action)(async () =>
                 {
                     if ((req.claim_arr.Count == 0 || req.prescription_arr.Count == 0) && type_id != "2")
@@ -675,11 +675,11 @@ namespace SelsaVel.Views.MediumResolution.Home
                     req.claim_id = Convert.ToString(draftedId);
                     req.submit_type = 1;
                 }), System.Windows.Threading.DispatcherPriority.Background);
-                Dispatcher.Invoke((Action)(async () =>
+                await Dispatcher.Invoke((Func<Task>)(async () =>
                 {
                     req.claim_arr = await getClaimFormImages();
                 }), System.Windows.Threading.DispatcherPriority.Background);
-                Dispatcher.Invoke((Action)(async () =>
+                await Dispatcher.Invoke((Func<Task>)(async () =>
                 {
                     req.prescription_arr = await getPrescriptionImages();
                 }), System.Windows.Threading.DispatcherPriority.Background);
