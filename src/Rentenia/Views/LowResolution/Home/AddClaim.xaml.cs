@@ -300,7 +300,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     {
                         MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Stop);
                     }
-                }, DispatcherPriority.Normal);
+                }, DispatcherPriority.Normal).Wait();
             }
             catch (Exception ex)
             { }
@@ -477,7 +477,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     {
                         MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Stop);
                     }
-                }, DispatcherPriority.Normal);
+                }, DispatcherPriority.Normal).Wait();
             }
             catch (Exception ex)
             { }
