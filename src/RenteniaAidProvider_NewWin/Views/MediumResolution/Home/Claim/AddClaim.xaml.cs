@@ -282,13 +282,18 @@ namespace SelsaVel.Views.MediumResolution.Home
                 if (!checkDoctorValidations())
                 {
                     int index = doctorCities.body.FindIndex(x => x.name == txtDoctorCity.Text);
+                    if (index < 0)
+                    {
+                        doctorError.Text = "Select City. ";
+                        return;
+                    }
                     int city_id = doctorCities.body[index].id;
                     reqAddDoctorOnDB req = new reqAddDoctorOnDB();
-                    req.country = Globals._country_code;
+                    req.country = _countries[cmbCountry.SelectedIndex].country_code;
                     req.first_name = txtDoctorFirstName.Text;
                     req.last_name = txtDoctorLastName.Text;
                     req.name_prefix = cmbNamePrefix.Text;
-                    req.phone_code = Globals._phone_code;
+                    req.phone_code = _countries[cmbAddDoctorPhoneCode.SelectedIndex].phone_country_code.Remove(0, 1);
                     req.phone_number = txtAddDoctorPhoneNumber.Text;
                     req.city_id = city_id;
                     resAddDoctor res = await _service.AddDoctorService(req, _token);
@@ -321,6 +326,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
             catch (Exception ex)
             {
+                doctorError.Text = ex.Message;
             }
         }
 
@@ -373,12 +379,17 @@ namespace SelsaVel.Views.MediumResolution.Home
                 if (!validateClinic())
                 {
                     int index = clinicCities.body.FindIndex(x => x.name == txtClinicCity.Text);
+                    if (index < 0)
+                    {
+                        hospitalError.Content = "Invalid City Name.  ";
+                        return;
+                    }
                     int city_id = clinicCities.body[index].id;
                     reqAddClinicOnDB req = new reqAddClinicOnDB();
-                    req.country = Globals._country_code;
+                    req.country = _countries[cmbHospitalCountry.SelectedIndex].country_code;
                     req.hospital_name = txtAddHospitalClinicName.Text;
                     req.address = txtHospitalAddress.Text;
-                    req.phone_code = Globals._phone_code;
+                    req.phone_code = _countries[cmbAddHospitalPhoneCode.SelectedIndex].phone_country_code.Remove(0, 1);
                     req.phone_number = txtAddClinicPhoneNumber.Text;
                     req.phone_number = txtAddClinicPhoneNumber.Text;
                     req.city_id = city_id;
@@ -413,7 +424,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
             catch (Exception ex)
             {
-
+                hospitalError.Content = ex.Message;
             }
         }
 
@@ -640,7 +651,7 @@ namespace SelsaVel.Views.MediumResolution.Home
 
                 int temp = Math.Abs(dosageText * freqInt * durationInt);
 
-                txtTotalMedicineQuantity.Text = Convert.ToString(temp);
+                calculateQuentity();
 
                 double TotalPrice = Math.Round(Math.Abs((float.Parse(txtTotalMedicineQuantity.Text)) * txtPrice), 2);
 
