@@ -64,8 +64,15 @@ namespace SelsaVel.Views.HighResolution.Home
                 }, DispatcherPriority.Normal);
                 this.Dispatcher.Invoke(new Action(async () =>
                 {
-                    res = await _service.SentNotificationForImageService(req);
-                    if (res.messages[0].ToString() != "Notification sent successfully")
+                    try
+                    {
+                        res = await _service.SentNotificationForImageService(req);
+                        if (res.messages[0].ToString() != "Notification sent successfully")
+                        {
+
+                        }
+                    }
+                    catch (Exception)
                     {
 
                     }
@@ -117,8 +124,15 @@ namespace SelsaVel.Views.HighResolution.Home
                 }, DispatcherPriority.Normal);
                 this.Dispatcher.Invoke(new Action(async () =>
                 {
-                    res = await _service.UploadUserImage(req);
-                    if (res.messages[0].ToString() != "Notification sent successfully")
+                    try
+                    {
+                        res = await _service.UploadUserImage(req);
+                        if (res.messages[0].ToString() != "Notification sent successfully")
+                        {
+
+                        }
+                    }
+                    catch (Exception)
                     {
 
                     }
@@ -502,7 +516,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     if (dstate == null)
                         db.DraftClaimFormState.Add(formState);
                     else
-                        db.DraftClaimFormState.Update(formState);
+                        dstate.form_state = formStatus;
                     db.SaveChanges();
                 }
             }
@@ -587,10 +601,16 @@ namespace SelsaVel.Views.HighResolution.Home
                 req.token = _token;
                 this.Dispatcher.Invoke(new Action(async () =>
                 {
-                    respInsuranceList res = await _service.GetInsuranceList(req);
-                    _insuranceList = res;
-                    if (_insuranceList.body != null)
-                        this.cmbInsuranceCompany.ItemsSource = _insuranceList.body;
+                    try
+                    {
+                        respInsuranceList res = await _service.GetInsuranceList(req);
+                        _insuranceList = res;
+                        if (_insuranceList.body != null)
+                            this.cmbInsuranceCompany.ItemsSource = _insuranceList.body;
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }), DispatcherPriority.Normal);
             }
             catch (Exception)
