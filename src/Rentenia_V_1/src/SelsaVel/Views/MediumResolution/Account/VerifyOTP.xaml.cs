@@ -163,7 +163,7 @@ namespace SelsaVel.Views.MediumResolution.Account
             }
         }
 
-        private async void verifyOtpWorker_DoWork(object sender, DoWorkEventArgs e)
+        private void verifyOtpWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
@@ -183,7 +183,7 @@ namespace SelsaVel.Views.MediumResolution.Account
                     req.phone_id = prePageData.phone_id;
                     req.user_role = prePageData.user_role;
                 });
-                respVerifyOtp res = await service.VerifyOtp(req);
+                respVerifyOtp res = service.VerifyOtp(req).GetAwaiter().GetResult();
                 if (showMessagesSetting)
                 {
                     MessageBox.Show(Convert.ToString(res.user_status), "Verify OTP user status");
