@@ -1,6 +1,7 @@
 using SelsaVel.Models.Database;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -121,7 +122,14 @@ namespace SelsaVel.Models.Home
         public string drugs_availability { get; set; }
 
         /// <summary>The row's total in the claim views: price × quantity.</summary>
-        public string total_price => Convert.ToString(Convert.ToDouble(price) * Convert.ToDouble(quantity));
+        public string total_price => Convert.ToString(parseAmount(price) * parseAmount(quantity));
+
+        private static double parseAmount(string value)
+        {
+            if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double result))
+                return result;
+            return double.TryParse(value, NumberStyles.Float, CultureInfo.CurrentCulture, out result) ? result : 0;
+        }
     }
 
 
