@@ -43,7 +43,7 @@ namespace SelsaVel.Models.Accounts
 
     public class GetTokenFromRefreshToken
     {
-        public GetTokenFromRefreshToken body { get; set; }
+        public respGetTokenFromRefreshToken body { get; set; }
     }
     public class respGetTokenFromRefreshToken
     {
