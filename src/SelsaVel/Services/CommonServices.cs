@@ -146,7 +146,7 @@ namespace SelsaVel.Sevices
 
         public bool ContactNumberValidate(string contactNumber)
         {
-            string pattern = @"[0-9]";
+            string pattern = @"\A[0-9]+\z";
             bool isContactNumber = Regex.IsMatch(contactNumber, pattern, RegexOptions.IgnoreCase);
             return isContactNumber;
         }
