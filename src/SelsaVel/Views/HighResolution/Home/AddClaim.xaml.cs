@@ -310,7 +310,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     }
                 }), DispatcherPriority.Input);
 
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<Task>(async () =>
                 {
                     try
                     {
@@ -385,7 +385,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     {
                         System.Windows.MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
-                }), DispatcherPriority.Input);
+                }), DispatcherPriority.Input).Wait();
 
 
             }
