@@ -156,7 +156,7 @@ namespace SelsaVel.Views.LowResolution.Account
             }
         }
 
-        private async void verifyOtpWorker_DoWork(object sender, DoWorkEventArgs e)
+        private void verifyOtpWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
@@ -176,7 +176,7 @@ namespace SelsaVel.Views.LowResolution.Account
                     req.phone_id = prePageData.phone_id;
                     req.user_role = prePageData.user_role;
                 });
-                var response = await service.VerifyOtp(req);
+                var response = service.VerifyOtp(req).GetAwaiter().GetResult();
                 respVerifyOtp res = response;
                 if (showMessagesSetting)
                 {
