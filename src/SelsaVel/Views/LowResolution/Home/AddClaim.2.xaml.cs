@@ -18,6 +18,7 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using System.Threading.Tasks;
 using ToastNotifications.Messages;
 
 namespace SelsaVel.Views.LowResolution.Home
@@ -56,14 +57,14 @@ namespace SelsaVel.Views.LowResolution.Home
                     req.image_type = type;
                 }), DispatcherPriority.Input);
 
-                this.Dispatcher.Invoke(new Action(async () =>
+                this.Dispatcher.Invoke(new Func<Task>(async () =>
                 {
                     res = await _service.SentNotificationForImageService(req);
                     if (res.messages[0].ToString() != "Notification sent successfully")
                     {
                     }
 
-                }), DispatcherPriority.Input);
+                }), DispatcherPriority.Input).Wait();
             }
             catch (Exception ex)
             {
@@ -113,14 +114,14 @@ namespace SelsaVel.Views.LowResolution.Home
 
                 }), DispatcherPriority.Input);
 
-                this.Dispatcher.Invoke(new Action(async () =>
+                this.Dispatcher.Invoke(new Func<Task>(async () =>
                 {
                     res = await _service.UploadUserImage(req);
                     if (res.messages[0].ToString() != "Notification sent successfully")
                     {
                     }
 
-                }), DispatcherPriority.Input);
+                }), DispatcherPriority.Input).Wait();
             }
             catch (Exception ex)
             {
@@ -399,6 +400,7 @@ namespace SelsaVel.Views.LowResolution.Home
             }
             catch (Exception ex)
             {
+                loader.Visibility = Visibility.Collapsed;
             }
         }
 
@@ -475,7 +477,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     }
                     else
                     {
-                        db.DraftClaimFormState.Update(newFormStatus);
+                        formStatusObj.form_state = formStatus;
                     }
                     db.SaveChanges();
                 }
@@ -565,13 +567,13 @@ namespace SelsaVel.Views.LowResolution.Home
             {
                 var req = new reqInsuranceList();
                 req.token = _token;
-                this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(async () =>
+                this.Dispatcher.Invoke(new Func<Task>(async () =>
                 {
                     respInsuranceList responseObj = await _service.GetInsuranceList(req);
                     _insuranceList = responseObj;
                     if (_insuranceList.body != null)
                         cmbInsuranceCompany.ItemsSource = _insuranceList.body;
-                }));
+                }), DispatcherPriority.Normal).Wait();
             }
             catch (Exception ex)
             {
