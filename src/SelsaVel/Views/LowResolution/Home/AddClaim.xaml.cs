@@ -826,7 +826,7 @@ namespace SelsaVel.Views.LowResolution.Home
 
         #region Draft Claim
         // Worker method that saves the claim as a draft.
-        private async void draftClaimWorker_DoWork(object sender, DoWorkEventArgs e)
+        private void draftClaimWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
@@ -860,7 +860,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 }, System.Windows.Threading.DispatcherPriority.Normal);
 
                 //call service
-                res = await _service.uploadPrescriptionApiService(req, _token);
+                res = _service.uploadPrescriptionApiService(req, _token).GetAwaiter().GetResult();
 
                 //operation success clear values
                 Dispatcher.Invoke(() =>
