@@ -26,7 +26,7 @@ namespace SelsaVel.Views.LowResolution.Home
 
         private string apiURL = System.Configuration.ConfigurationManager.AppSettings["apiEndPoint"].ToString();
 
-        string projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        string projectPath = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
         ProfileService _profileService = new ProfileService();
         CommonServices commonServices = new CommonServices();
         AccountService _accountService = new AccountService();
@@ -188,7 +188,7 @@ if (fileExt.ToLower() == ".pptx")
                     txtadminName.Text = preData.admin_name;
                     txtEmailId.Text = preData.email;
                     txtPharmacy.Text = preData.pharmacy_name;
-                    int countryIndex = countries.FindIndex(x => x.phone_country_code.Contains(preData.phone_code));
+                    int countryIndex = countries?.FindIndex(x => x.phone_country_code.Contains(preData.phone_code)) ?? -1;
                     cmbCountry.SelectedIndex = countryIndex;
                     txtPhone.Text = preData.phone_number;
                     txtPhysicalAddress.Text = preData.physical_address;
@@ -358,7 +358,12 @@ if (fileExt.ToLower() == ".pptx")
             }
         }
 
-        private async void updateAccountWorker_DoWork(Object sender, DoWorkEventArgs e)
+        private void updateAccountWorker_DoWork(Object sender, DoWorkEventArgs e)
+        {
+            updateAccountAsync().GetAwaiter().GetResult();
+        }
+
+        private async Task updateAccountAsync()
         {
             try
             {
@@ -467,7 +472,17 @@ if (fileExt.ToLower() == ".pptx")
             }
             catch (Exception)
             {
+                Dispatcher.Invoke(() =>
+                {
+                    try
+                    {
+                        notifier.ShowError("Please try again", options);
+                    }
+                    catch (Exception)
+                    {
 
+                    }
+                }, DispatcherPriority.Input);
             }
         }
 
@@ -713,7 +728,7 @@ if (fileExt.ToLower() == ".pptx")
             }
             catch (System.Exception)
             {
-
+                throw;
             }
             return path;
         }
@@ -789,7 +804,7 @@ if (fileExt.ToLower() == ".pptx")
             }
             catch (System.Exception)
             {
-
+                throw;
             }
             return path;
         }
