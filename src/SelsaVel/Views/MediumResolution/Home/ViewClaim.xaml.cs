@@ -263,7 +263,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                         if (res.is_smart_used == "1")
                         {
 
-                            if (res.insurance_name.ToLower().Contains("liaison"))
+                            if ((res.insurance_name ?? string.Empty).ToLower().Contains("liaison"))
                             {
                                 lblName.Content = "LCT Card Number";
                                 lblcardNumber.Content = res.beneficiary.employee_number;
@@ -276,12 +276,12 @@ namespace SelsaVel.Views.MediumResolution.Home
                         }
                         else
                         {
-                            if (res.insurance_name.ToLower().Contains("liaison"))
+                            if ((res.insurance_name ?? string.Empty).ToLower().Contains("liaison"))
                             {
                                 lblName.Content = "LCT Card Number";
                                 lblcardNumber.Content = res.beneficiary.employee_number;
                             }
-                             else if(res.insurance_name.ToLower().Contains("kenya airways"))
+                             else if((res.insurance_name ?? string.Empty).ToLower().Contains("kenya airways"))
                             {
                                 lblName.Content = "Smart Card Number";
                                 lblcardNumber.Content = res.beneficiary.employee_number;
@@ -541,7 +541,8 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
             catch (Exception ex)
             {
-
+                loader.Visibility = Visibility.Collapsed;
+                mainGrid.Opacity = 1;
             }
         }
         #endregion
