@@ -35,7 +35,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             if (listBoxInsuranceData.SelectedItem == null) return;
             System.Collections.IEnumerable res = listBoxInsuranceData.ItemsSource;
             var listData = (GetPatientDataByMemberShipId)listBoxInsuranceData.SelectedItem;
-            var req = new reqGetPatientDataByMemberShipId { insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id };
+            var req = cmbInsuranceCompany.SelectedIndex >= 0 ? new reqGetPatientDataByMemberShipId { insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id } : new reqGetPatientDataByMemberShipId();
             var req1 = new reqInsuranceList { token = _token, user_Id = listData.user_id, entity_id = listData.entity_id };
             respInsuranceDetailCard rsp = new respInsuranceDetailCard();
             if(!string.IsNullOrWhiteSpace(listData.user_id))
@@ -53,7 +53,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                 {
                     List<InsuranceDetailCard> insuranceData = rsp.body.Where(x => x.id == req.insurance_company_id).ToList();
 
-                    var insurancesInfo = insuranceData.Cast<InsuranceDetailCard>().First();
+                    var insurancesInfo = insuranceData.Cast<InsuranceDetailCard>().FirstOrDefault() ?? new InsuranceDetailCard();
                     if (string.IsNullOrWhiteSpace(insurancesInfo.insurance_company_member_card))
                     {
                         imgId.Source = bitmapDefault;
