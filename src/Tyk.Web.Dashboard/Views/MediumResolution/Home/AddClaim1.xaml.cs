@@ -292,7 +292,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                         req.employee_number = txtSmartCardNumber.Text;
                     }
                 }, DispatcherPriority.Input);
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<Task>(async () =>
                 {
                     try
                     {
@@ -362,7 +362,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     {
                         MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
-                }), DispatcherPriority.Input);
+                }), DispatcherPriority.Input).Wait();
             }
             catch (Exception)
             {
@@ -492,7 +492,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     req.patient_name = txtPatientName.Text;
                     req.phone_id = _commonService.GetMACAddress();
                 }, DispatcherPriority.Input);
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<Task>(async () =>
                 {
                     try
                     {
@@ -534,7 +534,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     {
                         MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
-                }), DispatcherPriority.Input);
+                }), DispatcherPriority.Input).Wait();
             }
             catch (Exception)
             {
