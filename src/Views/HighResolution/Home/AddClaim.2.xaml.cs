@@ -662,19 +662,19 @@ namespace SelsaVel.Views.HighResolution.Home
                     req.type_id = type_id;
                 }, System.Windows.Threading.DispatcherPriority.Input);
 
-                base.Dispatcher.Invoke(new System.Action(async () =>
+                base.Dispatcher.Invoke(new System.Func<System.Threading.Tasks.Task>(async () =>
                 {
                     req.claim_arr = await this.getClaimFormImages();
-                }), System.Windows.Threading.DispatcherPriority.Input);
+                }), System.Windows.Threading.DispatcherPriority.Input).Wait();
 
-                base.Dispatcher.Invoke(new System.Action(async () =>
+                base.Dispatcher.Invoke(new System.Func<System.Threading.Tasks.Task>(async () =>
                 {
                     req.prescription_arr = await this.getPrescriptionImages();
 
-                }), System.Windows.Threading.DispatcherPriority.Input);
+                }), System.Windows.Threading.DispatcherPriority.Input).Wait();
 
 
-                base.Dispatcher.Invoke(new System.Action(async () =>
+                base.Dispatcher.Invoke(new System.Func<System.Threading.Tasks.Task>(async () =>
                 {
                     if ((req.claim_arr.Count == 0 || req.prescription_arr.Count == 0) && type_id != "2")
                     {
@@ -712,7 +712,7 @@ namespace SelsaVel.Views.HighResolution.Home
                             System.Windows.MessageBox.Show(this._customMsz.somthing_went_wrong, "Error", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                         }
                     }
-                }), System.Windows.Threading.DispatcherPriority.Input);
+                }), System.Windows.Threading.DispatcherPriority.Input).Wait();
             }
             catch (System.Exception ex)
             {
@@ -755,19 +755,19 @@ namespace SelsaVel.Views.HighResolution.Home
 
                 }, System.Windows.Threading.DispatcherPriority.Input);
 
-                base.Dispatcher.Invoke(new System.Action(async () =>
+                base.Dispatcher.Invoke(new System.Func<System.Threading.Tasks.Task>(async () =>
                 {
                     req.claim_arr = await this.getClaimFormImages();
-                }), System.Windows.Threading.DispatcherPriority.Input);
+                }), System.Windows.Threading.DispatcherPriority.Input).Wait();
 
-                base.Dispatcher.Invoke(new System.Action(async () =>
+                base.Dispatcher.Invoke(new System.Func<System.Threading.Tasks.Task>(async () =>
                 {
                     req.prescription_arr = await this.getPrescriptionImages();
-                }), System.Windows.Threading.DispatcherPriority.Input);
+                }), System.Windows.Threading.DispatcherPriority.Input).Wait();
 
 
 
-                var uploadClaim = await this._service.uploadPrescriptionApiService(req, this._token);
+                var uploadClaim = this._service.uploadPrescriptionApiService(req, this._token).Result;
 
                 res = uploadClaim;
 
