@@ -398,7 +398,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     }
                 }), System.Windows.Threading.DispatcherPriority.Input);
 
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<System.Threading.Tasks.Task>(async () =>
                 {
                     req.insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id;
                     resp = await _service.GetPatientDataBySmartCard(req);
@@ -411,7 +411,7 @@ namespace SelsaVel.Views.HighResolution.Home
                         datafile.Add(dataset);
                         listBoxSmartCard.ItemsSource = datafile;
                     }
-                }), System.Windows.Threading.DispatcherPriority.Input);
+                }), System.Windows.Threading.DispatcherPriority.Input).Wait();
             }
             catch (Exception ex)
             {
@@ -579,7 +579,7 @@ namespace SelsaVel.Views.HighResolution.Home
                         req.is_search_by_smartcard = "1";
                 }), System.Windows.Threading.DispatcherPriority.Input);
 
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<System.Threading.Tasks.Task>(async () =>
                 {
                     try
                     {
@@ -618,7 +618,7 @@ namespace SelsaVel.Views.HighResolution.Home
                         System.Windows.MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
 
-                }), System.Windows.Threading.DispatcherPriority.Input);
+                }), System.Windows.Threading.DispatcherPriority.Input).Wait();
             }
             catch (Exception ex) { }
         }
