@@ -403,6 +403,7 @@ namespace SelsaVel.Views.HighResolution.Home
             }
             catch (Exception)
             {
+                notifier.ShowError(_customMsz.somthing_went_wrong, options);
             }
 
         }
