@@ -103,14 +103,14 @@ namespace SelsaVel.Views.HighResolution.Home
         }
 
 		System.ComponentModel.BackgroundWorker worker;
-		private async void getDashboard_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+		private void getDashboard_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
 		{
 			try
 			{
-				respGetDashboardData res = await _service.GetDashboardData(_token);
+				respGetDashboardData res = _service.GetDashboardData(_token).GetAwaiter().GetResult();
 				Dispatcher.Invoke(() =>
 				{
-					if (res.body != null)
+					if (res?.body != null)
 					{
 						tbTotalClaims.Content = res.body.total_claims;
 						tbReviewClaims.Content = res.body.review_claims;
@@ -139,6 +139,7 @@ namespace SelsaVel.Views.HighResolution.Home
 			}
 			catch (Exception)
 			{
+				Dispatcher.Invoke(() => closeMainWindow());
 			}
 		}
 
