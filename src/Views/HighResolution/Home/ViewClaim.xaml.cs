@@ -310,7 +310,7 @@ namespace SelsaVel.Views.HighResolution.Home
 
                             if (res.is_smart_used == "1")
                             {
-                                if (res.insurance_name.ToLower().Contains("liaison"))
+                                if ((res.insurance_name ?? string.Empty).ToLower().Contains("liaison"))
                                 {
                                     lblName.Content = "LCT Card Number";
                                     lblcardNumber.Content = res.beneficiary.employee_number;
@@ -324,12 +324,12 @@ namespace SelsaVel.Views.HighResolution.Home
                             }
                             else
                             {
-                                if (res.insurance_name.ToLower().Contains("liaison"))
+                                if ((res.insurance_name ?? string.Empty).ToLower().Contains("liaison"))
                                 {
                                     lblName.Content = "LCT Card Number";
                                     lblcardNumber.Content = res.beneficiary.employee_number;
                                 }
-                                else if (res.insurance_name.ToLower().Contains("kenya airways"))
+                                else if ((res.insurance_name ?? string.Empty).ToLower().Contains("kenya airways"))
                                 {
                                     lblName.Content = "Smart Card Number";
                                     lblcardNumber.Content = res.beneficiary.employee_number;
@@ -615,7 +615,11 @@ namespace SelsaVel.Views.HighResolution.Home
                 }
 
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                loader.Visibility = Visibility.Hidden;
+                mainGrid.Opacity = 1;
+            }
         }
 
 
