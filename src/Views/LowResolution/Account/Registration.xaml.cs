@@ -53,7 +53,7 @@ namespace SelsaVel.Views.LowResolution.Account
             btnRegister.IsEnabled = false;
             BackgroundWorker worker = new BackgroundWorker();
             RespSignup res = null;
-            worker.DoWork += async (s, ev) => res = await _service.Signup(req, _accessToken);
+            worker.DoWork += (s, ev) => res = _service.Signup(req, _accessToken).GetAwaiter().GetResult();
             worker.RunWorkerCompleted += (s, ev) =>
             {
                 loader.Visibility = Visibility.Hidden;
