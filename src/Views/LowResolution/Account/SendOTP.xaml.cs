@@ -26,7 +26,7 @@ namespace SelsaVel.Views.LowResolution.Account
             InitializeComponent();
             BackgroundWorker worker = new BackgroundWorker();
             respSettings settings = null;
-            worker.DoWork += async (sender, e) => settings = await _service.GetSettings();
+            worker.DoWork += (sender, e) => settings = _service.GetSettings().GetAwaiter().GetResult();
             worker.RunWorkerCompleted += (sender, e) =>
             {
                 if (!string.IsNullOrWhiteSpace(settings?.message))
@@ -84,7 +84,7 @@ namespace SelsaVel.Views.LowResolution.Account
             btnSendOtp.IsEnabled = false;
             BackgroundWorker worker = new BackgroundWorker();
             respSendOtp res = null;
-            worker.DoWork += async (s, ev) => res = await _service.SendOtp(req);
+            worker.DoWork += (s, ev) => res = _service.SendOtp(req).GetAwaiter().GetResult();
             worker.RunWorkerCompleted += (s, ev) =>
             {
                 loader.Visibility = Visibility.Hidden;
