@@ -246,7 +246,8 @@ namespace SelsaVel.Views.LowResolution.Home
             {
                 ListDependantPatient listData = (ListDependantPatient)listBoxInsuranceData.SelectedItem;
                 res = (List<GetPatientDataByMemberShipId>)listBoxInsuranceData.ItemsSource;
-                req.insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id;
+                if (cmbInsuranceCompany.SelectedIndex >= 0)
+                    req.insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id;
                 req1 = new reqInsuranceList { token = _token, user_Id = listData.user_id, entity_id = listData.entity_id };
                 SetFieldsValueBasedOnSelectedPatient(listData);
             }
