@@ -279,11 +279,11 @@ namespace SelsaVel.Views.LowResolution.Home
                     var index = doctorCities.body.FindIndex(x => x.name == txtDoctorCity.Text);
                     var city_id = doctorCities.body[index].id;
                     reqAddDoctorOnDB req = new reqAddDoctorOnDB();
-                    req.country = Globals._country_code;
+                    req.country = _countries[cmbCountry.SelectedIndex].country_code;
                     req.first_name = txtDoctorFirstName.Text;
                     req.last_name = txtDoctorLastName.Text;
                     req.name_prefix = cmbNamePrefix.Text;
-                    req.phone_code = Globals._phone_code;
+                    req.phone_code = _countries[cmbAddDoctorPhoneCode.SelectedIndex].phone_country_code.Remove(0, 1);
                     req.phone_number = txtAddDoctorPhoneNumber.Text;
                     req.city_id = city_id;
                     resAddDoctor res = await _service.AddDoctorService(req, _token);
@@ -389,10 +389,10 @@ namespace SelsaVel.Views.LowResolution.Home
                     var index = clinicCities.body.FindIndex(x => x.name == txtClinicCity.Text);
                     var city_id = clinicCities.body[index].id;
                     reqAddClinicOnDB req = new reqAddClinicOnDB();
-                    req.country = Globals._country_code;
+                    req.country = _countries[cmbHospitalCountry.SelectedIndex].country_code;
                     req.hospital_name = txtAddHospitalClinicName.Text;
                     req.address = txtHospitalAddress.Text;
-                    req.phone_code = Globals._phone_code;
+                    req.phone_code = _countries[cmbAddHospitalPhoneCode.SelectedIndex].phone_country_code.Remove(0, 1);
                     req.phone_number = txtAddClinicPhoneNumber.Text;
                     req.phone_number = txtAddClinicPhoneNumber.Text;
                     req.city_id = city_id;
@@ -782,7 +782,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 addMedicineGridDataInfo[i].id = i + 1;
             listMedicine.ItemsSource = null;
             listMedicine.ItemsSource = addMedicineGridDataInfo;
-            totalAmount.Content = "Total Amount : " + addMedicineGridDataInfo.Sum(x => Convert.ToDouble(x.price) * Convert.ToDouble(x.quantity)).ToString("0.00");
+            totalAmount.Content = "Total Amount : " + addMedicineGridDataInfo.Sum(x => (string.IsNullOrWhiteSpace(x.price) ? 0 : Convert.ToDouble(x.price)) * Convert.ToDouble(x.quantity)).ToString("0.00");
         }
 
         /// <summary>
