@@ -27,6 +27,7 @@ using Window = System.Windows.Window;
 using Hyperlink = System.Windows.Documents.Hyperlink;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Threading.Tasks;
 
 namespace SelsaVel.Views.LowResolution.Home
 {
@@ -830,7 +831,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     req.claim_start_date = startDateSentClaims;
                     req.search = searchTextSentClaims;
                 }, System.Windows.Threading.DispatcherPriority.ContextIdle);
-                Dispatcher.Invoke(async delegate
+                Dispatcher.InvokeAsync<Task>(async delegate
                 {
                     res = await _service.GetClaimList(req);
                     if (String.IsNullOrWhiteSpace(res.message))
@@ -895,7 +896,7 @@ namespace SelsaVel.Views.LowResolution.Home
                             _common.openMainWindow();
                         }
                     }
-                }, System.Windows.Threading.DispatcherPriority.ContextIdle);
+                }, System.Windows.Threading.DispatcherPriority.ContextIdle).Task.Unwrap().Wait();
             }
             catch (Exception exception)
             {
@@ -919,7 +920,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     req.claim_start_date = startDateTemplateClaims;
                     req.search = searchTextTemplateClaims;
                 }, System.Windows.Threading.DispatcherPriority.ContextIdle);
-                Dispatcher.Invoke(async delegate
+                Dispatcher.InvokeAsync<Task>(async delegate
                 {
                     res = await _service.GetDraftClaimList(req);
                     if (String.IsNullOrWhiteSpace(res.message))
@@ -980,7 +981,7 @@ namespace SelsaVel.Views.LowResolution.Home
                         System.Windows.MessageBox.Show(res.message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                     showPaginationPages();
-                }, System.Windows.Threading.DispatcherPriority.ContextIdle);
+                }, System.Windows.Threading.DispatcherPriority.ContextIdle).Task.Unwrap().Wait();
             }
             catch (Exception exception)
             {
