@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Threading.Tasks;
 using System.Configuration;
 using System.Windows;
 using System.Windows.Controls;
@@ -39,14 +40,14 @@ namespace SelsaVel.Views.LowResolution.Home
         public HomeWindow(respVerifyOtp res, reqVerifyOtp req, RespGetUserProfile respUser, string country_code) : this()
         {
             BackgroundWorker worker = new BackgroundWorker();
-            worker.DoWork += async (sender, e) =>
+            worker.DoWork += (sender, e) => new Func<Task>(async () =>
             {
                 _userProfile = await _accountService.StartSession(res, req, country_code);
                 await _databaseSyncService.SyncDrugsList(Globals._publicToken, Globals._user_id);
                 respPushNotification notifications = await _pushNotificationService.GetPushNotifications(new reqPushNotification { token = Globals._publicToken });
                 _notificationsCount = notifications.total ?? "0";
                 Globals._redDotStatus = _notificationsCount != "0";
-            };
+            })().GetAwaiter().GetResult();
             worker.RunWorkerCompleted += (sender, e) =>
             {
                 lblPharmacyName.Content = _userProfile.pharmacy_name;
