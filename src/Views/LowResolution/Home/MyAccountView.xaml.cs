@@ -32,7 +32,7 @@ namespace SelsaVel.Views.LowResolution.Home
             mainGrid.Opacity = 0.3;
             loader.Visibility = Visibility.Visible;
             BackgroundWorker worker = new BackgroundWorker();
-            worker.DoWork += async (sender, e) => _userProfile = await _profileService.GetUserProfile(_token);
+            worker.DoWork += (sender, e) => _userProfile = _profileService.GetUserProfile(_token).GetAwaiter().GetResult();
             worker.RunWorkerCompleted += (sender, e) =>
             {
                 loader.Visibility = Visibility.Hidden;
