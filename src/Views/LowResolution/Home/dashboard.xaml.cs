@@ -23,7 +23,7 @@ namespace SelsaVel.Views.LowResolution.Home
         private DatabaseSyncService _dbServices = new DatabaseSyncService();
         private string apiURL = ConfigurationManager.AppSettings["apiEndPoint"].ToString();
         private bool showMessagesSetting = Convert.ToBoolean(ConfigurationManager.AppSettings["showMessages"].ToString());
-        private string projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        private string projectPath = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
         private string _token;
         private System.ComponentModel.BackgroundWorker worker;
         private CustomMessages _customMessages = new CustomMessages();
