@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Net;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -332,6 +333,7 @@ namespace SelsaVel.Views.MediumResolution.Home {
 
         Dispatcher.Invoke(new Action(async () => {
 
+          try {
           req.insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id;
           resp = await _service.GetPatientDataBySmartCard(req);
           listBoxSmartCard.ItemsSource = resp.body;
@@ -341,6 +343,10 @@ namespace SelsaVel.Views.MediumResolution.Home {
             dataset.employee_number = "No record found";
             datafile.Add(dataset);
             listBoxSmartCard.ItemsSource = datafile;
+          }
+          }
+          catch(Exception ex) {
+            notifier.ShowError(_customMsz.no_data_found,options);
           }
         }),System.Windows.Threading.DispatcherPriority.Normal);
       }
@@ -473,7 +479,7 @@ namespace SelsaVel.Views.MediumResolution.Home {
           }
           else req.is_search_by_smartcard = "1";
         }),System.Windows.Threading.DispatcherPriority.Normal);
-        Dispatcher.Invoke(new Action(async () => {
+        Dispatcher.InvokeAsync(new Func<System.Threading.Tasks.Task>(async () => {
           try {
             var res = await _service.AddPharmacyClaimApiServiceAtPatientInfo(req);
             if(!String.IsNullOrWhiteSpace(Convert.ToString(res.drafted_claim_id))) {
@@ -505,7 +511,7 @@ namespace SelsaVel.Views.MediumResolution.Home {
           catch(Exception ex) {
             MessageBox.Show(_customMsz.somthing_went_wrong,"Error",MessageBoxButton.OK,MessageBoxImage.Error);
           }
-        }),System.Windows.Threading.DispatcherPriority.Normal);
+        }),System.Windows.Threading.DispatcherPriority.Normal).Task.Unwrap().Wait();
       } catch(Exception ex) {
 
       }
