@@ -61,13 +61,13 @@ namespace SelsaVel.Views.MediumResolution.Home
                     req.image_type = type;
                 }), System.Windows.Threading.DispatcherPriority.Background);
 
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<System.Threading.Tasks.Task>(async () =>
                 {
                     res = await _service.SentNotificationForImageService(req);
                     if (res.messages[0].ToString() != "Notification sent successfully")
                     {
                     }
-                }), System.Windows.Threading.DispatcherPriority.Background);
+                }), System.Windows.Threading.DispatcherPriority.Background).Wait();
             }
             catch (Exception ex)
             {
@@ -120,13 +120,13 @@ namespace SelsaVel.Views.MediumResolution.Home
                     req.photo_id_number_frontend = res.photo_id_number_frontend;
                 }), System.Windows.Threading.DispatcherPriority.Background);
 
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<System.Threading.Tasks.Task>(async () =>
                 {
                     _res = await _service.UploadUserImage(req);
                     if (_res.messages[0].ToString() != "Notification sent successfully")
                     {
                     }
-                }), System.Windows.Threading.DispatcherPriority.Background);
+                }), System.Windows.Threading.DispatcherPriority.Background).Wait();
             }
             catch (Exception ex)
             {
@@ -506,7 +506,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     }
                     else
                     {
-                        context.DraftClaimFormState.Update(newContact);
+                        existingContact.form_state = formStatus;
                     }
                     context.SaveChanges();
                 }
@@ -592,19 +592,19 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
         }
 
-        private async void GetInsuranceWorker_DoWork(object sender, DoWorkEventArgs e)
+        private void GetInsuranceWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
                 reqInsuranceList req = new reqInsuranceList();
                 req.token = _token;
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<System.Threading.Tasks.Task>(async () =>
                 {
                     respInsuranceList res = await _service.GetInsuranceList(req);
                     _insuranceList = res;
                     if (_insuranceList.body != null)
                         cmbInsuranceCompany.ItemsSource = _insuranceList.body;
-                }), System.Windows.Threading.DispatcherPriority.Normal);
+                }), System.Windows.Threading.DispatcherPriority.Normal).Wait();
             }
             catch (Exception ex)
             {
