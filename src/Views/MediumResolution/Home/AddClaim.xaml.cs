@@ -45,7 +45,7 @@ namespace SelsaVel.Views.MediumResolution.Home
         BitmapImage bitmapLiasonGroupLogo = new BitmapImage(new Uri("pack://application:,,,/SelsaVel;component/images/Liaison-Group-Logo.png"));
         BitmapImage bitmapSmartMedicalCard = new BitmapImage(new Uri("pack://application:,,,/SelsaVel;component/images/Smart-Medical-Card.png"));
         BitmapImage bitmapMemberNo = new BitmapImage(new Uri("pack://application:,,,/SelsaVel;component/images/Member-No.png"));
-        String projectPath = System.IO.Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        String projectPath = System.IO.Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
         private string _token = string.Empty;
         RespGetUserProfile respUser = new RespGetUserProfile();
         SelsaVel.Sevices.AccountService _accountservice = new Sevices.AccountService();
