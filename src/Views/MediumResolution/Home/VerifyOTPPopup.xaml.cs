@@ -19,7 +19,7 @@ namespace SelsaVel.Views.MediumResolution.Home
     /// </summary>
     public partial class VerifyOTPPopup : Window
     {
-        private string projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        private string projectPath = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
         reqSendOtp prePageData;
         ClaimService _service = new ClaimService();
         TimeSpan time;
