@@ -338,7 +338,7 @@ namespace SelsaVel.Views.LowResolution.Home
                         req.smartcard_provider_name = WebUtility.UrlEncode(txtEmployerName.Text);
                     }
                 }), System.Windows.Threading.DispatcherPriority.Send);
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<System.Threading.Tasks.Task>(async () =>
                 {
                     req.insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id;
                     resp = await _service.GetPatientDataBySmartCard(req);
@@ -351,7 +351,7 @@ namespace SelsaVel.Views.LowResolution.Home
                         datafile.Add(dataset);
                         listBoxSmartCard.ItemsSource = datafile;
                     }
-                }), System.Windows.Threading.DispatcherPriority.Send);
+                }), System.Windows.Threading.DispatcherPriority.Send).Wait();
             }
             catch (Exception ex)
             {
@@ -561,7 +561,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     else
                         req.is_search_by_smartcard = "1";
                 }), System.Windows.Threading.DispatcherPriority.Send);
-                Dispatcher.Invoke(new Action(async () =>
+                Dispatcher.Invoke(new Func<System.Threading.Tasks.Task>(async () =>
                 {
                     try
                     {
@@ -600,7 +600,7 @@ namespace SelsaVel.Views.LowResolution.Home
                         System.Windows.MessageBox.Show(_customMsz.somthing_went_wrong, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
 
                     }
-                }), System.Windows.Threading.DispatcherPriority.Send);
+                }), System.Windows.Threading.DispatcherPriority.Send).Wait();
             }
             catch (Exception ex)
             {
