@@ -12,7 +12,7 @@ namespace SelsaVel.Views.LowResolution.Home
         #region Variable
         private Models.Accounts.Otp.reqSendOtp prePageData;
         ClaimService _service = new ClaimService();
-        string projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        string projectPath = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
         TimeSpan time;
         #endregion
         #region Constructor

@@ -22,7 +22,7 @@ namespace SelsaVel.Views.HighResolution.Home
 		private DatabaseSyncService _dbServices = new DatabaseSyncService();
 		private string apiURL = ConfigurationManager.AppSettings["apiEndPoint"].ToString();
 		private bool showMessagesSetting = Convert.ToBoolean(ConfigurationManager.AppSettings["showMessages"].ToString());
-		private string projectPath = System.IO.Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+		private string projectPath = System.IO.Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
 		
 		private CustomMessages _customMessages = new CustomMessages();
 		private Models.Home.Common _common = new Models.Home.Common();

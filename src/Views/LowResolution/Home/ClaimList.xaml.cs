@@ -49,7 +49,7 @@ namespace SelsaVel.Views.LowResolution.Home
         private string searchTextTemplateClaims = string.Empty;
         private string apiURL = ConfigurationManager.AppSettings["apiEndPoint"].ToString();
         private string startDateSentClaims = string.Empty, endDateSentClaims = string.Empty, startDateTemplateClaims = string.Empty, endDateTemplateClaims = string.Empty;
-        private string projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        private string projectPath = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
         private int tabIndex = 1;
         private TypeAssistant SearchAssistant;
         private SolidColorBrush _color;

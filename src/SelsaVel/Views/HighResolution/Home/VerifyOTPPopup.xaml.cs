@@ -16,7 +16,7 @@ namespace SelsaVel.Views.HighResolution.Home
 
         private reqSendOtp prePageData;
         private TimeSpan time;
-        private string projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        private string projectPath = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
         public VerifyOTPPopup()
         {
             InitializeComponent();

@@ -30,7 +30,7 @@ namespace SelsaVel.Views.MediumResolution.Home
         private RespGetUserProfile userResp = new RespGetUserProfile();
         BackgroundWorker worker;
         private string apiURL = ConfigurationManager.AppSettings["apiEndPoint"].ToString();
-        private string projectPath = System.IO.Directory.GetParent(System.Environment.CurrentDirectory).Parent.Parent.FullName;
+        private string projectPath = System.IO.Directory.GetParent(System.Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
         ProfileService _profileService = new ProfileService();
         CommonServices commonServices = new CommonServices();
         AccountService _accountService = new AccountService();

@@ -37,7 +37,7 @@ namespace SelsaVel.Views.HighResolution.Home
 		private BitmapImage bitmapLiasonGroupLogo = new BitmapImage(new Uri("pack://application:,,,/SelsaVel;component/images/Liaison-Group-Logo.png"));
 		private BitmapImage bitmapSmartMedicalCard = new BitmapImage(new Uri("pack://application:,,,/SelsaVel;component/images/Smart-Medical-Card.png"));
 		private BitmapImage bitmapMemberNo = new BitmapImage(new Uri("pack://application:,,,/SelsaVel;component/images/Member-No.png"));
-		string projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+		string projectPath = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
 		private String _token = string.Empty;
 		bool isPatientInfoStored = false;
 		bool isMedicalInfoStored = false;

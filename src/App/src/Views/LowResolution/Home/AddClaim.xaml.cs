@@ -40,7 +40,7 @@ namespace SelsaVel.Views.LowResolution.Home
         BitmapImage bitmapSmartMedicalCard = new BitmapImage(new Uri("pack://application:,,,/SelsaVel;component/images/Smart-Medical-Card.png"));
         BitmapImage bitmapMemberNo = new BitmapImage(new Uri("pack://application:,,,/SelsaVel;component/images/Member-No.png"));
         string projectPath = System.IO.Directory.GetParent(
-                System.IO.Directory.GetCurrentDirectory()).Parent.Parent.FullName;
+                System.IO.Directory.GetCurrentDirectory())?.Parent?.Parent?.FullName;
 
         List<SelsaVel.SqlLiteDB.Doctors> _doctorListData;
         List<SelsaVel.SqlLiteDB.Hospitals> _hospitalListData;

@@ -37,7 +37,7 @@ namespace SelsaVel.Views.HighResolution.Home
         private RespGetUserProfile userResp = new RespGetUserProfile();
         private string apiURL = ConfigurationManager.AppSettings["apiEndPoint"].ToString();
         private readonly string projectPath =
-            Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+            Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
 
         ProfileService _profileService = new ProfileService();
         CommonServices commonServices = new CommonServices();

@@ -30,7 +30,7 @@ namespace SelsaVel.Views.MediumResolution.Home
 
         String apiURL = System.Configuration.ConfigurationManager.AppSettings["apiEndPoint"].ToString();
         Boolean showMessagesSetting = Convert.ToBoolean(System.Configuration.ConfigurationManager.AppSettings["showMessages"].ToString());
-        String projectPath = Directory.GetParent(Environment.CurrentDirectory).Parent.Parent.FullName;
+        String projectPath = Directory.GetParent(Environment.CurrentDirectory)?.Parent?.Parent?.FullName;
 
         CustomMessages _customMessages = new CustomMessages();
         Common _common = new Common();
