@@ -665,6 +665,7 @@ namespace SelsaVel.Views.HighResolution.Home
                         showProfile();
                         btnProceed.IsEnabled = true;
                         break;
+                    case 12:
                     case 21:
                         showMedical();
                         break;

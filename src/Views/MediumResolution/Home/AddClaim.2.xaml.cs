@@ -545,6 +545,7 @@ namespace SelsaVel.Views.MediumResolution.Home {
             showProfile();//patient info
             btnProceed.IsEnabled = true;
             break;
+          case 12:
           case 21:
             showMedical();//medical info
             break;

@@ -651,6 +651,7 @@ namespace SelsaVel.Views.LowResolution.Home
                         btnProceed.IsEnabled = true;
                         break;
 
+                    case (int)FormStatus.picture_missing:
                     case 21:
                         showMedical();
                         break;
