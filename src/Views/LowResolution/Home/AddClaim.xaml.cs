@@ -277,6 +277,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 if (!checkDoctorValidations())
                 {
                     var index = doctorCities.body.FindIndex(x => x.name == txtDoctorCity.Text);
+                    if (index < 0) { doctorError.Text = "Select City. "; return; }
                     var city_id = doctorCities.body[index].id;
                     reqAddDoctorOnDB req = new reqAddDoctorOnDB();
                     req.country = _countries[cmbCountry.SelectedIndex].country_code;
@@ -387,6 +388,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 if (!validateClinic())
                 {
                     var index = clinicCities.body.FindIndex(x => x.name == txtClinicCity.Text);
+                    if (index < 0) { hospitalError.Content = "Invalid City Name.  "; return; }
                     var city_id = clinicCities.body[index].id;
                     reqAddClinicOnDB req = new reqAddClinicOnDB();
                     req.country = _countries[cmbHospitalCountry.SelectedIndex].country_code;

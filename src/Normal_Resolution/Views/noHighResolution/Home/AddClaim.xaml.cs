@@ -270,13 +270,18 @@ namespace SelsaVel.Views.HighResolution.Home
                 if (!checkDoctorValidations())
                 {
                     int index = doctorCities.body.FindIndex(x => x.name == txtDoctorCity.Text);
+                    if (index < 0)
+                    {
+                        doctorError.Text = "Select City. ";
+                        return;
+                    }
                     int city_id = doctorCities.body[index].id;
                     reqAddDoctorOnDB req = new reqAddDoctorOnDB();
-                    req.country = _country_code;
+                    req.country = _countries[cmbCountry.SelectedIndex].country_code;
                     req.first_name = txtDoctorFirstName.Text;
                     req.last_name = txtDoctorLastName.Text;
                     req.name_prefix = cmbNamePrefix.Text;
-                    req.phone_code = _phone_code;
+                    req.phone_code = _countries[cmbAddDoctorPhoneCode.SelectedIndex].phone_country_code.Remove(0, 1);
                     req.phone_number = txtAddDoctorPhoneNumber.Text;
                     req.city_id = city_id;
 
@@ -364,12 +369,17 @@ namespace SelsaVel.Views.HighResolution.Home
                 if (!validateClinic())
                 {
                     int index = clinicCities.body.FindIndex(x => x.name == txtClinicCity.Text);
+                    if (index < 0)
+                    {
+                        hospitalError.Content = "Invalid City Name.  ";
+                        return;
+                    }
                     int city_id = clinicCities.body[index].id;
                     reqAddClinicOnDB req = new reqAddClinicOnDB();
-                    req.country = _country_code;
+                    req.country = _countries[cmbHospitalCountry.SelectedIndex].country_code;
                     req.hospital_name = txtAddHospitalClinicName.Text;
                     req.address = txtHospitalAddress.Text;
-                    req.phone_code = _phone_code;
+                    req.phone_code = _countries[cmbAddHospitalPhoneCode.SelectedIndex].phone_country_code.Remove(0, 1);
                     req.phone_number = txtAddClinicPhoneNumber.Text;
                     req.phone_number = txtAddClinicPhoneNumber.Text;
                     req.city_id = city_id;
