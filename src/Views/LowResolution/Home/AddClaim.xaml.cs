@@ -641,7 +641,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 else
                     medicinePrice = float.Parse(txtAddPrice.Text);
                 int medicineQuantity = Math.Abs(doasage * frequencyCount * durationCount);
-                txtTotalMedicineQuantity.Text = Convert.ToString(medicineQuantity);
+                calculateQuentity();
                 double totalPrice = Math.Round(Math.Abs(float.Parse(txtTotalMedicineQuantity.Text) * medicinePrice), 2);
                 txtTotalPrice.Text = Convert.ToString(totalPrice);
             }

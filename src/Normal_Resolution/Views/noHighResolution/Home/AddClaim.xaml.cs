@@ -633,7 +633,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     price = float.Parse(txtAddPrice.Text);
 
                 int calcu = Math.Abs(Dosage * frequency * duration);
-                txtTotalMedicineQuantity.Text = Convert.ToString(calcu);
+                calculateQuentity();
 
                 double calc = Math.Round(Math.Abs(((float.Parse(txtTotalMedicineQuantity.Text) * (price)))), 2);
                 txtTotalPrice.Text = Convert.ToString(calc);
