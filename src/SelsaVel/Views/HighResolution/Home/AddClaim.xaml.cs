@@ -749,7 +749,7 @@ namespace SelsaVel.Views.HighResolution.Home
                 addMedicineGridDataInfo[i].id = i + 1;
             listMedicine.ItemsSource = null;
             listMedicine.ItemsSource = addMedicineGridDataInfo;
-            double total = addMedicineGridDataInfo.Sum(x => Convert.ToDouble(x.price) * Convert.ToDouble(x.quantity));
+            double total = addMedicineGridDataInfo.Sum(x => (string.IsNullOrWhiteSpace(x.price) ? 0 : Convert.ToDouble(x.price)) * Convert.ToDouble(x.quantity));
             totalAmount.Content = "Total Amount : " + total.ToString("0.00");
         }
 
