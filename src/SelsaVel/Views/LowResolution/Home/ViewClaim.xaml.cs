@@ -221,7 +221,7 @@ namespace SelsaVel.Views.LowResolution.Home
 
                             if (res.is_smart_used == "1")
                             {
-                                if (res.insurance_name.ToLower().Contains("liaison"))
+                                if ((res.insurance_name ?? string.Empty).ToLower().Contains("liaison"))
                                 {
                                     lblName.Content = "LCT Card Number";
                                     lblcardNumber.Content = res.beneficiary.employee_number;
@@ -234,12 +234,12 @@ namespace SelsaVel.Views.LowResolution.Home
                             }
                             else
                             {
-                                if (res.insurance_name.ToLower().Contains("liaison"))
+                                if ((res.insurance_name ?? string.Empty).ToLower().Contains("liaison"))
                                 {
                                     lblName.Content = "LCT Card Number";
                                     lblcardNumber.Content = res.beneficiary.employee_number;
                                 }
-                                else if (res.insurance_name.ToLower().Contains("kenya airways"))
+                                else if ((res.insurance_name ?? string.Empty).ToLower().Contains("kenya airways"))
                                 {
                                     lblName.Content = "Smart Card Number";
                                     lblcardNumber.Content = res.beneficiary.employee_number;
@@ -486,6 +486,8 @@ namespace SelsaVel.Views.LowResolution.Home
             }
             catch (Exception)
             {
+                loader.Visibility = Visibility.Collapsed;
+                mainGrid.Opacity = 1;
             }
         }
 
