@@ -376,7 +376,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 ShowEmployerField();
                 checkFormRedirection(Convert.ToInt16(res.form_step), Convert.ToInt16(res.type_id));
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { notifier.ShowError(_customMsz.somthing_went_wrong, options); }
         }
         private void ResizeMedicineGrid(GridView gv)
         {

@@ -385,6 +385,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
             catch (Exception ex)
             {
+                notifier.ShowError(_customMsz.somthing_went_wrong, options);
             }
         }
 
