@@ -111,7 +111,7 @@ namespace SelsaVel.Views.LowResolution.Home
 
                 Dispatcher.Invoke(() =>
                 {
-                    if (res.body != null)
+                    if (res?.body != null)
                     {
                         tbTotalClaims.Content = res.body.total_claims;
                         tbReviewClaims.Content = res.body.review_claims;
@@ -138,7 +138,7 @@ namespace SelsaVel.Views.LowResolution.Home
             }
             catch (Exception ex)
             {
-
+                Dispatcher.Invoke(() => closeMainWindow());
             }
         }
         private void getDashboard_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)

@@ -163,7 +163,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                 Dispatcher.Invoke(() =>
                 {
 
-                    if (resp.body != null)
+                    if (resp?.body != null)
                     {
                         tbTotalClaims.Content = resp.body.total_claims;
                         tbReviewClaims.Content = resp.body.review_claims;
@@ -196,7 +196,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
             catch (Exception ex)
             {
-
+                Dispatcher.Invoke(() => closeMainWindow());
             }
 
 
