@@ -194,7 +194,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     txtadminName.Text = preData.admin_name;
                     txtEmailId.Text = preData.email;
                     txtPharmacy.Text = preData.pharmacy_name;
-                    int indx = countries.FindIndex(x => x.phone_country_code.Contains(preData.phone_code));
+                    int indx = countries?.FindIndex(x => x.phone_country_code.Contains(preData.phone_code)) ?? -1;
                     cmbCountry.SelectedIndex = indx;
                     txtPhone.Text = preData.phone_number;
                     txtPhysicalAddress.Text = preData.physical_address;

@@ -189,7 +189,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     txtadminName.Text = preData.admin_name;
                     txtEmailId.Text = preData.email;
                     txtPharmacy.Text = preData.pharmacy_name;
-                    int index = countries.FindIndex(x => x.phone_country_code.Contains(preData.phone_code));
+                    int index = countries?.FindIndex(x => x.phone_country_code.Contains(preData.phone_code)) ?? -1;
                     cmbCountry.SelectedIndex = index;
                     txtPhone.Text = preData.phone_number;
                     txtPhysicalAddress.Text = preData.physical_address;
