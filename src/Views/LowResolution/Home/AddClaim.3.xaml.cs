@@ -33,7 +33,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 {
                     List<InsuranceDetailCard> selerctedInsDetail = _insDataForCard.body.Where(x => x.id == req.insurance_company_id).ToList();
 
-                    var transactionItem = selerctedInsDetail.Cast<InsuranceDetailCard>().First();
+                    var transactionItem = selerctedInsDetail.Cast<InsuranceDetailCard>().FirstOrDefault() ?? new InsuranceDetailCard();
 
                     if (string.IsNullOrWhiteSpace(transactionItem.insurance_company_member_card))
                     {

@@ -43,7 +43,7 @@ namespace SelsaVel.Views.HighResolution.Home
             ListDependantPatient listData = (ListDependantPatient)listBoxInsuranceData.SelectedItem;
             System.Collections.IEnumerable res = listBoxInsuranceData.ItemsSource;
             reqInsuranceList req1 = new reqInsuranceList { token = _token, user_Id = listData.user_id, entity_id = listData.entity_id };
-            reqGetPatientDataByMemberShipId req = new reqGetPatientDataByMemberShipId { insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id };
+            reqGetPatientDataByMemberShipId req = cmbInsuranceCompany.SelectedIndex >= 0 ? new reqGetPatientDataByMemberShipId { insurance_company_id = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].id } : new reqGetPatientDataByMemberShipId();
             respInsuranceDetailCard resCard2 = new respInsuranceDetailCard();
             if (string.IsNullOrWhiteSpace(listData.user_id))
                 resCard2 = await _service.GetInsuranceForCard(req1, "get_benefits_with_entity");
@@ -55,7 +55,7 @@ namespace SelsaVel.Views.HighResolution.Home
                 if (resCard2.body != null && resCard2.body.Count > 0)
                 {
                     List<InsuranceDetailCard> list = resCard2.body.Where(x => x.id == req.insurance_company_id).ToList();
-                    InsuranceDetailCard data = list.Cast<InsuranceDetailCard>().First();
+                    InsuranceDetailCard data = list.Cast<InsuranceDetailCard>().FirstOrDefault() ?? new InsuranceDetailCard();
 
                     if (string.IsNullOrWhiteSpace(data.insurance_company_member_card))
                     {
