@@ -429,6 +429,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
             catch (Exception ex)
             {
+                loader.Visibility = Visibility.Collapsed;
             }
         }
 

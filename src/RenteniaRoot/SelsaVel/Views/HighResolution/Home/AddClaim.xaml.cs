@@ -441,7 +441,7 @@ namespace SelsaVel.Views.HighResolution.Home
             }
             catch (Exception)
             {
-
+                loader.Visibility = Visibility.Collapsed;
             }
         }
         private void getImage_Click(object sender, RoutedEventArgs e)
