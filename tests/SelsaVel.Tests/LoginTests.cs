@@ -105,5 +105,14 @@ namespace SelsaVel.Tests
             countries kenya = settings.list_of_countries.Single(country => country.country_code == "ke");
             Assert.Equal(("254", 9), (kenya.phone_country_code, kenya.digits_phone_number));
         }
+
+        [Fact]
+        public void SendOTP_takes_a_phone_number_of_digits_only()
+        {
+            CommonServices common = new CommonServices();
+
+            Assert.True(common.ContactNumberValidate("700000001"));
+            Assert.False(common.ContactNumberValidate("70000000a"));
+        }
     }
 }
