@@ -228,7 +228,7 @@ namespace SelsaVel.Views.HighResolution.Home
                 stackPanelVerifyPatientInfo.Visibility = System.Windows.Visibility.Hidden;
                 stackPanelPatientInfo.Visibility = System.Windows.Visibility.Hidden;
                 stackPanelMedicalInfo.Visibility = System.Windows.Visibility.Visible;
-                AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), 12);
+                AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), (int)FormStatus.picture_missing);
             }
             catch (Exception)
             {

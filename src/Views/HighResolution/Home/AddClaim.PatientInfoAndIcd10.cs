@@ -1,3 +1,4 @@
+using SelsaVel.Auxiliary.Enum;
 using SelsaVel.Models.Home;
 using SelsaVel.SqlLiteDB;
 using System;
@@ -665,7 +666,7 @@ namespace SelsaVel.Views.HighResolution.Home
                         showProfile();
                         btnProceed.IsEnabled = true;
                         break;
-                    case 12:
+                    case (int)FormStatus.picture_missing:
                     case 21:
                         showMedical();
                         break;
@@ -746,7 +747,7 @@ namespace SelsaVel.Views.HighResolution.Home
                 SubPanelOTPCell.Visibility = Visibility.Hidden;
                 SubPanelResndOTP.Visibility = Visibility.Hidden;
                 SubPanelVerifyOTP.Visibility = Visibility.Hidden;
-                AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), 2);
+                AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), (int)FormStatus.send_otp_not_initiated);
             }
             catch (Exception ex) { }
         }
@@ -804,11 +805,11 @@ namespace SelsaVel.Views.HighResolution.Home
                         stackPanelMedicalInfoDoctorClaimSelection.Visibility = Visibility.Hidden;
                     }
                     ServerScroll.ScrollToTop();
-                    AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), 12);
+                    AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), (int)FormStatus.picture_missing);
                 }
                 else
                 {
-                    AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), 1);
+                    AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), (int)FormStatus.submitted);
                 }
             }
             catch (Exception ex) { }

@@ -161,7 +161,7 @@ namespace SelsaVel.Views.LowResolution.Home
                 stackPanelVerifyPatientInfo.Visibility = Visibility.Collapsed;
                 stackPanelPatientInfo.Visibility = Visibility.Collapsed;
                 stackPanelMedicalInfo.Visibility = Visibility.Visible;
-                AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), 12);
+                AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), (int)FormStatus.picture_missing);
             }
             catch (Exception ex)
             {

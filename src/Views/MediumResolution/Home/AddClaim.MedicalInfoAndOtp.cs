@@ -205,7 +205,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                 stackPanelPatientInfo.Visibility = Visibility.Hidden;
                 stackPanelMedicalInfo.Visibility = Visibility.Visible;
 
-                AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), 12);
+                AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id), (int)FormStatus.picture_missing);
             }
             catch (Exception)
             {

@@ -1,5 +1,6 @@
 #region Using Directives
 
+using SelsaVel.Auxiliary.Enum;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -545,7 +546,7 @@ namespace SelsaVel.Views.MediumResolution.Home {
             showProfile();//patient info
             btnProceed.IsEnabled = true;
             break;
-          case 12:
+          case (int)FormStatus.picture_missing:
           case 21:
             showMedical();//medical info
             break;
@@ -621,7 +622,7 @@ namespace SelsaVel.Views.MediumResolution.Home {
         SubPanelOTPCell.Visibility = Visibility.Collapsed;
         SubPanelResndOTP.Visibility = Visibility.Collapsed;
         SubPanelVerifyOTP.Visibility = Visibility.Collapsed; 
-        AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id),2);
+        AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id),(int)FormStatus.send_otp_not_initiated);
       }
       catch(Exception ex) {
       }
@@ -670,9 +671,9 @@ namespace SelsaVel.Views.MediumResolution.Home {
           }
 
           ServerScroll.ScrollToTop();
-          AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id),12);
+          AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id),(int)FormStatus.picture_missing);
         } else {
-          AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id),1);
+          AddUpdateFormStatus(Convert.ToInt32(sendOTPRes.drafted_claim_id),(int)FormStatus.submitted);
         }
       } catch(Exception ex) {
       }
