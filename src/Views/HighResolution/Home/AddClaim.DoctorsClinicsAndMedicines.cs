@@ -624,15 +624,12 @@ namespace SelsaVel.Views.HighResolution.Home
                     Dosage = 0;
                 else
                     Dosage = Convert.ToInt32(txtDosage.Text);
-                int frequency = cmbFrequency.SelectedIndex + 1;
-                int duration = cmbDuration.SelectedIndex + 1;
                 float price;
                 if (String.IsNullOrWhiteSpace(txtAddPrice.Text))
                     price = 0;
                 else
                     price = float.Parse(txtAddPrice.Text);
 
-                int calcu = Math.Abs(Dosage * frequency * duration);
                 calculateQuentity();
 
                 double calc = Math.Round(Math.Abs(((float.Parse(txtTotalMedicineQuantity.Text) * (price)))), 2);

@@ -633,14 +633,11 @@ namespace SelsaVel.Views.LowResolution.Home
                     doasage = 0;
                 else
                     doasage = Convert.ToInt32(txtDosage.Text);
-                int frequencyCount = cmbFrequency.SelectedIndex + 1;
-                int durationCount = cmbDuration.SelectedIndex + 1;
                 float medicinePrice;
                 if (string.IsNullOrWhiteSpace(txtAddPrice.Text))
                     medicinePrice = 0;
                 else
                     medicinePrice = float.Parse(txtAddPrice.Text);
-                int medicineQuantity = Math.Abs(doasage * frequencyCount * durationCount);
                 calculateQuentity();
                 double totalPrice = Math.Round(Math.Abs(float.Parse(txtTotalMedicineQuantity.Text) * medicinePrice), 2);
                 txtTotalPrice.Text = Convert.ToString(totalPrice);

@@ -638,9 +638,6 @@ namespace SelsaVel.Views.MediumResolution.Home
                 else
                     dosageText = Convert.ToInt32(txtDosage.Text);
 
-                int freqInt = cmbFrequency.SelectedIndex + 1;
-                int durationInt = cmbDuration.SelectedIndex + 1;
-
                 float txtPrice;
 
                 if (string.IsNullOrWhiteSpace(txtAddPrice.Text))
@@ -648,8 +645,6 @@ namespace SelsaVel.Views.MediumResolution.Home
 
                 else
                     txtPrice = float.Parse(txtAddPrice.Text);
-
-                int temp = Math.Abs(dosageText * freqInt * durationInt);
 
                 calculateQuentity();
 
