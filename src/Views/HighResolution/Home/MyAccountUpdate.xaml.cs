@@ -438,8 +438,7 @@ namespace SelsaVel.Views.HighResolution.Home
                     if (imgPrac.Source != null)
                         req.practice_certificate = await uploadImages((BitmapImage)imgPrac.Source);
                 }), DispatcherPriority.Normal);
-                var respRegExp = await _profileService.UpdateUserProfile(req, _token, country_code);
-                userResp = respRegExp;
+                userResp = await _profileService.UpdateUserProfile(req, _token, country_code);
                 if (!string.IsNullOrWhiteSpace(userResp.pharmacy_name))
                 {
                     this.Dispatcher.Invoke(() =>

@@ -35,8 +35,6 @@ namespace SelsaVel.Views.HighResolution.Home
                 var interval = new TimeSpan(0, 0, 1);
                 var del = time.Subtract(interval);
                 time = del;
-
-                var abc = del.ToString(@"mm\:ss");
             }
             else
             {

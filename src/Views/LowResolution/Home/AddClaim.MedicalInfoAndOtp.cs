@@ -172,7 +172,6 @@ namespace SelsaVel.Views.LowResolution.Home
             var res = new respSendOtp();
             try
             {
-                var s = sendOTPRes;
                 var reqAPI = new reqSendOtp()
                 {
                     insurance_company_id = Convert.ToInt32(_insuranceCompanyId),
@@ -202,7 +201,7 @@ namespace SelsaVel.Views.LowResolution.Home
 
                 Dispatcher.Invoke(() =>
                 {
-                   string ss= _insuranceList.body[cmbInsuranceCompany.SelectedIndex].name;
+                   string insuranceName = _insuranceList.body[cmbInsuranceCompany.SelectedIndex].name;
                     req.amount = Convert.ToString(totalAmount.Content).Replace("Total Amount : ", "0");
                     req.doctor_id = _doctorId;
 
@@ -228,7 +227,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     req.drugs = DrugsListForSave();
                     req.phone_id = _commonService.GetMACAddress();
                     req.removedDrugIds = _removedDrugIds;
-                    if (ss.ToLower().Contains("liaison"))
+                    if (insuranceName.ToLower().Contains("liaison"))
                     {
                         req.employee_number = txtSmartCardNumber.Text;
                     }
@@ -341,10 +340,9 @@ namespace SelsaVel.Views.LowResolution.Home
             {
                 for (int i = 0; i < listChecker.Count; i++)
                                 {
-                    string s = listChecker[i].foodInstruction.Replace(" ", "_");
-                    string s1 = listChecker[i].formulation.Replace(" ", "_");
-                    var result = (int)Enum.Parse(typeof(EnumMedicineFormParams), s1);
-                    var _enumFormParams = (EnumMedicineFormParams)Enum.Parse(typeof(EnumMedicineFormParams), s1);
+                    string formulation = listChecker[i].formulation.Replace(" ", "_");
+                    var result = (int)Enum.Parse(typeof(EnumMedicineFormParams), formulation);
+                    var _enumFormParams = (EnumMedicineFormParams)Enum.Parse(typeof(EnumMedicineFormParams), formulation);
                     var _foodInstruction = listChecker[i].foodInstruction.Replace(" ", "_").Replace("/", "");
                     var result1 = (int)Enum.Parse(typeof(EnumMedicineFoodInstructions), _foodInstruction);
                     var _frequency = listChecker[i].frequency.Replace(" ", "_");

@@ -38,7 +38,6 @@ namespace SelsaVel.Views.LowResolution.Home
                 TimeSpan second = new TimeSpan(0, 0, 1);
                 TimeSpan subtract = time.Subtract(second);
                 time = subtract;
-                string text = subtract.ToString(@"mm\:ss");
             }
             else
             {

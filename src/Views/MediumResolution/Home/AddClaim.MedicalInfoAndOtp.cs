@@ -296,8 +296,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                 {
                     try
                     {
-                        var res2 = await _service.AddPharmacyClaimApiService(req, Convert.ToString(sendOTPRes.drafted_claim_id));
-                        sendOTPRes = res2;
+                        sendOTPRes = await _service.AddPharmacyClaimApiService(req, Convert.ToString(sendOTPRes.drafted_claim_id));
                         if (!string.IsNullOrWhiteSpace(Convert.ToString(sendOTPRes.drafted_claim_id)))
                         {
                             var _id = Convert.ToString(sendOTPRes.drafted_claim_id);
@@ -497,8 +496,8 @@ namespace SelsaVel.Views.MediumResolution.Home
                     try
                     {
                         var _id = Convert.ToString(sendOTPRes.drafted_claim_id);
-                        var req2 = await _service.VerifyClaimApiService(req, _token, _id);
-                        var status = req2.code;
+                        var result = await _service.VerifyClaimApiService(req, _token, _id);
+                        var status = result.code;
                         if (status == "200")
                         {
                             lblClaimNumber.Content = "Claim Number:" + _id;
@@ -516,7 +515,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                         }
                         else
                         {
-                            var _msz = req2.messages[0];
+                            var _msz = result.messages[0];
                             try
                             {
                                 notifier.ShowError(_msz, options);
@@ -524,7 +523,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                             catch (Exception ex)
                             {
                             }
-                            if (req2.messages[0] == _customMessages.authError)
+                            if (result.messages[0] == _customMessages.authError)
                             {
                                 _common.openMainWindow();
                             }

@@ -43,7 +43,6 @@ namespace SelsaVel.Views.MediumResolution.Home
             {
                 TimeSpan ts = new TimeSpan(0, 0, 1);
                 time = time.Subtract(ts);
-                String s = time.ToString(@"mm\:ss");
                
             }
             else

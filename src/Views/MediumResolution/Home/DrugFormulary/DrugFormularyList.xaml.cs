@@ -196,10 +196,10 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
             {
                 if (imgPreBackData.Opacity == 1)
                 {
-                    int divide = _totalRecords / _limit;
+                    int totalPages = _totalRecords / _limit;
                     if (_totalRecords % _limit != 0)
                     {
-                        divide = divide + 1;
+                        totalPages = totalPages + 1;
                     }
                     int devide5 = _offset / 5;
                     if (devide5 > 0)
@@ -220,13 +220,13 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
             {
                 if (imgPreNextData.Opacity == 1)
                 {
-                    int divide = _totalRecords / _limit;
+                    int totalPages = _totalRecords / _limit;
                     if (_totalRecords % _limit != 0)
                     {
-                        divide = divide + 1;
+                        totalPages = totalPages + 1;
                     }
                     int devide5 = _offset / 5;
-                    if (divide > (devide5 * 5) + 5)
+                    if (totalPages > (devide5 * 5) + 5)
                     {
                         _newSetLimit = (devide5 * 5) + 5 - _limit;
                         _offset = (devide5 * 5) + 5;
@@ -304,13 +304,13 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
                 {
                     imgPreBackData.Opacity = 0.2;
                 }
-                int divide = _totalRecords / _limit;
+                int totalPages = _totalRecords / _limit;
                 if (_totalRecords % _limit != 0)
                 {
-                    divide = divide + 1;
+                    totalPages = totalPages + 1;
                 }
                 int devide5 = _offset / 5;
-                if (divide > (devide5 * 5) + 5)
+                if (totalPages > (devide5 * 5) + 5)
                 {
                     imgPreNextData.Opacity = 1;
                 }
@@ -445,10 +445,10 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
                 lblOne.FontWeight = FontWeights.Normal;
                 int count = 0;
                 int totalCount = 5;
-                int temp = _totalRecords / _limit;
+                int totalPages = _totalRecords / _limit;
                 if (_totalRecords % _limit != 0)
                 {
-                    temp = temp + 1;
+                    totalPages = totalPages + 1;
                 }
 
                 var currentCount = _currentPage;
@@ -458,9 +458,9 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
                     double x = _offset / 5;
                     count = Convert.ToInt32(Math.Ceiling(x) * 5);
                 }
-                if (temp > currentCount)
+                if (totalPages > currentCount)
                 {
-                    totalCount = temp;
+                    totalCount = totalPages;
                     if (totalCount > 5)
                     {
                         totalCount = 5;
@@ -480,7 +480,7 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
                                 lblOne.Foreground = foregroundBlue;
                                 lblOne.FontWeight = FontWeights.SemiBold;
                             }
-                            if (temp >= count + 1)
+                            if (totalPages >= count + 1)
                             {
                                 spOne.Visibility = Visibility.Visible;
                             }
@@ -488,7 +488,7 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
                             hypOne.Tag = count;
                             break;
                         case 1:
-                            if (temp >= count + 2)
+                            if (totalPages >= count + 2)
                             {
                                 spTwo.Visibility = Visibility.Visible;
                             }
@@ -501,7 +501,7 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
                             hypTwo.Tag = count + 1;
                             break;
                         case 2:
-                            if (temp >= count + 3)
+                            if (totalPages >= count + 3)
                             {
                                 spThree.Visibility = Visibility.Visible;
                             }
@@ -514,7 +514,7 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
                             hypThree.Tag = count + 2;
                             break;
                         case 3:
-                            if (temp >= count + 4)
+                            if (totalPages >= count + 4)
                             {
                                 spFour.Visibility = Visibility.Visible;
                             }
@@ -527,7 +527,7 @@ namespace SelsaVel.Views.MediumResolution.Home.DrugFormulary
                             hypFour.Tag = count + 3;
                             break;
                         case 4:
-                            if (temp >= count + 5)
+                            if (totalPages >= count + 5)
                             {
                                 spFive.Visibility = Visibility.Visible;
                             }
