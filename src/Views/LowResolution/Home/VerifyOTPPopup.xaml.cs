@@ -57,11 +57,17 @@ namespace SelsaVel.Views.LowResolution.Home
                 req.phone_number = prePageData.phone_number;
                 req.phone_id = prePageData.phone_id;
                 req.user_role = prePageData.user_role;
+                req.auth_code = txtOtp.Text;
 
                 var res =  await _service.UpdatePhoneNumberAndVerifyOtp(req);
+                if (res.user_status == 1)
+                    Close();
+                else
+                    MessageBox.Show(res.message, "Information", MessageBoxButton.OK, MessageBoxImage.Information);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

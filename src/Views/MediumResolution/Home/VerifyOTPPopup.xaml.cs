@@ -61,10 +61,16 @@ namespace SelsaVel.Views.MediumResolution.Home
                 req.phone_number = prePageData.phone_number;
                 req.phone_id = prePageData.phone_id;
                 req.user_role = prePageData.user_role;
+                req.auth_code = txtOtp.Text;
                 respVerifyOtp res = await _service.UpdatePhoneNumberAndVerifyOtp(req);
+                if (res.user_status == 1)
+                    Close();
+                else
+                    MessageBox.Show(res.message, "Information", MessageBoxButton.OK, MessageBoxImage.Information);
             }
-            catch (Exception)
-            { 
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
