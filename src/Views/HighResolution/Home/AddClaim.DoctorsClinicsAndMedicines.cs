@@ -736,6 +736,7 @@ namespace SelsaVel.Views.HighResolution.Home
             }
             catch (Exception e)
             {
+                throw;
             }
             return img;
         }
@@ -750,10 +751,12 @@ namespace SelsaVel.Views.HighResolution.Home
                 req.type = Enum.GetName(typeof(EnumImageUploadType), type);
                 req.image = _commonService.ImageToBase64(bitImg);
                 respUploadImage resp = await _accountservice.UplaodImage(req, _token);
-                path = resp.image;
+                path = resp.image ?? throw new Exception(resp.message);
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                throw;
             }
             return path;
         }
@@ -836,6 +839,7 @@ namespace SelsaVel.Views.HighResolution.Home
             }
             catch (Exception e)
             {
+                throw;
             }
             return img;
         }

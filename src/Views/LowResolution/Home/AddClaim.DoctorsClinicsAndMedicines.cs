@@ -863,7 +863,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             return img;
         }
 
@@ -881,9 +881,13 @@ namespace SelsaVel.Views.LowResolution.Home
                 req.type = Enum.GetName(typeof(EnumImageUploadType), type);
                 req.image = _commonService.ImageToBase64(bitImg);
                 respUploadImage resp = await _accountservice.UplaodImage(req, _token);
-                path = resp.image;
+                path = resp.image ?? throw new Exception(resp.message);
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                throw;
+            }
             return path;
         }
         /// <summary>
@@ -966,7 +970,7 @@ namespace SelsaVel.Views.LowResolution.Home
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             return img;
         }
     }

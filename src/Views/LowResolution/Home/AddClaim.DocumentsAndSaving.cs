@@ -742,13 +742,13 @@ namespace SelsaVel.Views.LowResolution.Home
                 Dispatcher.Invoke(async () =>
                 {
                     req.claim_arr = await getClaimFormImages();
-                }, System.Windows.Threading.DispatcherPriority.Normal);
+                }, System.Windows.Threading.DispatcherPriority.Normal).Wait();
 
                 // Assign preS images
                 Dispatcher.Invoke(async () =>
                 {
                     req.prescription_arr = await getPrescriptionImages();
-                }, System.Windows.Threading.DispatcherPriority.Normal);
+                }, System.Windows.Threading.DispatcherPriority.Normal).Wait();
 
                 Dispatcher.Invoke(async () =>
                 {
@@ -851,13 +851,13 @@ namespace SelsaVel.Views.LowResolution.Home
                 Dispatcher.Invoke(async () =>
                 {
                     req.claim_arr = await getClaimFormImages();
-                }, System.Windows.Threading.DispatcherPriority.Normal);
+                }, System.Windows.Threading.DispatcherPriority.Normal).Wait();
 
                 // Assign preS images
                 Dispatcher.Invoke(async () =>
                 {
                     req.prescription_arr = await getPrescriptionImages();
-                }, System.Windows.Threading.DispatcherPriority.Normal);
+                }, System.Windows.Threading.DispatcherPriority.Normal).Wait();
 
                 //call service
                 res = _service.uploadPrescriptionApiService(req, _token).GetAwaiter().GetResult();

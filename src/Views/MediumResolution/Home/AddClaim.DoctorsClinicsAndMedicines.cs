@@ -900,7 +900,7 @@ namespace SelsaVel.Views.MediumResolution.Home
                     }
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { throw; }
 
             return img;
         }
@@ -914,10 +914,12 @@ namespace SelsaVel.Views.MediumResolution.Home
                 req.type = Enum.GetName(typeof(EnumImageUploadType), type);
                 req.image = _commonService.ImageToBase64(bitImg);
                 respUploadImage resp = await _accountservice.UplaodImage(req, _token);
-                path = resp.image;
+                path = resp.image ?? throw new Exception(resp.message);
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                throw;
             }
             return path;
         }
@@ -1001,7 +1003,7 @@ namespace SelsaVel.Views.MediumResolution.Home
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return img;
         }
